@@ -202,6 +202,8 @@ public class Boss : MonoBehaviour {
         yield return new WaitForSeconds(2);
         leftWing.SetFloat("Speed", 0f);
         rightWing.SetFloat("Speed", 0f);
+        // The shield line comes out once the boss is in; the attacks run while it animates.
+        shieldLine.SetActive(true);
     }
     IEnumerator BossAttackAnimation()
     {

@@ -16,7 +16,7 @@ public class StorePrepScript : MonoBehaviour
 	/// <summary>
 	/// Order matters: label index i shows the price of skus[i].
 	/// </summary>
-	private static string[] skus = {
+	public static string[] skus = {
 		"coins0",
 		"coins1",
 		"coins2",
