@@ -241,7 +241,7 @@ public static class Scenes
 			string n = f.Name;
 			GameObject page = n.Contains("Move") ? bc.movementPanel : n.Contains("Monster") ? bc.monsterPanel : n.Contains("Weapons") ? bc.weaponsPanel : bc.shopPanel;
 			if (n.Contains("TouchButton"))
-				f.SetValue(bc, Obj(n, page));
+				f.SetValue(bc, Obj(n, page, false));
 			else if (n.StartsWith("tut") && n.EndsWith("Animation"))
 				f.SetValue(bc, With<tk2dSpriteAnimator>(n, page).gameObject);
 		}

@@ -273,6 +273,7 @@ namespace UnityEngine
 					if (b.running)
 						Call(b, "FixedUpdate");
 				Physics();
+				DestroyDue();
 			}
 			foreach (var b in Running().Where(b => b.started).ToArray())
 				if (b.running)
@@ -312,7 +313,9 @@ namespace UnityEngine
 					Call(b, "OnTriggerEnter2D", other);
 		}
 
-		static void EndOfFrame()
+		// Objects destroyed during a fixed step are gone before the next one, so a frame of several
+		// steps does not run their FixedUpdate again.
+		static void DestroyDue()
 		{
 			for (var due = Due(); due.Length > 0; due = Due())
 				foreach (var (obj, _) in due)
@@ -320,6 +323,11 @@ namespace UnityEngine
 					destroyQueue.RemoveAll(d => d.obj == (object)obj);
 					Kill(obj);
 				}
+		}
+
+		static void EndOfFrame()
+		{
+			DestroyDue();
 			if (SceneManager.pending != null)
 			{
 				string scene = SceneManager.pending;
