@@ -77,8 +77,13 @@ public static class Program
 		GameObject arg = argName == null ? null : GameObject.Find(argName);
 		if (target == null || (argName != null && arg == null))
 			return "no active object " + (target == null ? objectName : argName) + "\n";
-		target.SendMessage(method, arg);
-		Engine.Frame();
+		// A tk2d toggle button flips itself before it sends its message.
+		tk2dUIToggleButton toggle = arg == null ? null : arg.GetComponent<tk2dUIToggleButton>();
+		Engine.Frame(() => {
+			if (toggle != null)
+				toggle.IsOn = !toggle.IsOn;
+			target.SendMessage(method, arg);
+		});
 		return "";
 	}
 
@@ -86,17 +91,17 @@ public static class Program
 	public static void Swipe(bool up)
 	{
 		Vector2 low = new Vector2(320, 320), high = new Vector2(320, 640);
-		EasyTouch.Swipe(up ? low : high, up ? high : low);
-		Engine.Frame();
+		Engine.Frame(() => EasyTouch.Swipe(up ? low : high, up ? high : low));
 	}
 
 	/// <summary>Moves the craft to world x, as the finger drag does.</summary>
 	public static void Drag(float x)
 	{
-		Player player = UnityEngine.Object.FindObjectOfType<Player>();
-		if (player != null)
-			player.transform.position = new Vector3(x, player.transform.position.y, player.transform.position.z);
-		Engine.Frame();
+		Engine.Frame(() => {
+			Player player = UnityEngine.Object.FindObjectOfType<Player>();
+			if (player != null)
+				player.transform.position = new Vector3(x, player.transform.position.y, player.transform.position.z);
+		});
 	}
 
 	public static void Press(string button)

@@ -257,8 +257,11 @@ namespace UnityEngine
 		static IEnumerable<Behaviour> Running() =>
 			live.ToArray().Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.OfType<Behaviour>().ToArray()).Where(b => b.running && !b.destroyed);
 
-		/// <summary>Runs one frame of 1/60 s real time: Start, fixed steps with physics, Update, coroutines, then the end of the frame.</summary>
-		public static void Frame()
+		/// <summary>
+		/// Runs one frame of 1/60 s real time: Start, the host's input (touches reach the game there, as in
+		/// Unity's Update phase), fixed steps with physics, Update, coroutines, then the end of the frame.
+		/// </summary>
+		public static void Frame(Action input = null)
 		{
 			Time.Advance();
 			foreach (var b in Running().Where(b => !b.started).ToArray())
@@ -266,6 +269,7 @@ namespace UnityEngine
 				b.started = true;
 				Call(b, "Start");
 			}
+			input?.Invoke();
 			while (fixedTime + Time.fixedDeltaTime <= Time.timeAsDouble)
 			{
 				fixedTime += Time.fixedDeltaTime;

@@ -23,7 +23,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original) => Engine.Clone(original);
 		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original);
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.destroyQueue.Add((obj, Time.time + t)); }
+		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.destroyQueue.Add((obj, Time.timeAsDouble + t)); }
 
 		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object =>
