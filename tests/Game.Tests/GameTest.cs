@@ -64,6 +64,13 @@ public abstract class GameTest
 			Fly(0.1f, home);
 	}
 
+	/// <summary>Stands still until something hits the craft.</summary>
+	protected static void WaitUntilDead()
+	{
+		for (int i = 0; i < 1200 && !Craft.IsDead; i++)
+			Wait(1 / 60f);
+	}
+
 	static bool Near(Vector3 threat, Vector3 craft) => Mathf.Abs(threat.x - craft.x) < 1f && threat.y > craft.y - 0.5f;
 
 	/// <summary>Puts one of GameController.items (a coin, gem or pickup) into the run at a point.</summary>

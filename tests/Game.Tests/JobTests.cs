@@ -206,8 +206,7 @@ public class JobTests : GameTest
 	/// <summary>Stands still until a meteor hits, refuses the ad continue and waits for the result screen.</summary>
 	static void Die()
 	{
-		for (int i = 0; i < 600 && !Active("ContinueAdWindow"); i++)
-			Wait(1 / 60f);
+		WaitUntilDead();
 		Tap("ContinueAdWindow", "Refuse");
 		Wait(1);
 	}
@@ -218,7 +217,6 @@ public class JobTests : GameTest
 		PlayerPrefs.SetFloat("Rank0", 1f);
 		StartGame();
 		Tap("ButtonsController", "StartOnclick");
-		Fly(4.6f);
 		Die();
 		Assert.True(Active("ResultPanel"));
 		float total = GameMaster.Instance.GM_FlyDistance + GameMaster.Instance.score;
@@ -317,7 +315,6 @@ public class JobTests : GameTest
 		Assert.True(Active("FBScrollView"));
 		Tap("ButtonsController", "CloseRanking");
 		Tap("ButtonsController", "StartOnclick");
-		Fly(4.6f);
 		Die();
 		int best = Mathf.RoundToInt(PlayerPrefs.GetFloat("BestScore"));
 		Tap("ButtonsController", "ReadyFromResult");
