@@ -27,7 +27,6 @@ namespace UnityEngine
 		public Dictionary<string, string[]> clipEvents = new Dictionary<string, string[]>();
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
 		public void SetTrigger(string name)
 		{
 			if (clipEvents.TryGetValue(name, out string[] events))

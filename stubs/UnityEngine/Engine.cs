@@ -95,9 +95,7 @@ namespace UnityEngine
 			}
 			try
 			{
-				object r = m.Invoke(b, args);
-				if (r is IEnumerator e && b is MonoBehaviour mb)
-					Start(mb, e, name);
+				m.Invoke(b, args);
 			}
 			catch (TargetInvocationException ex)
 			{

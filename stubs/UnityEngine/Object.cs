@@ -37,9 +37,7 @@ namespace UnityEngine
 		[NonSerialized] internal List<Component> components = new List<Component>();
 		public string tag = "Untagged";
 		public Transform transform { get; }
-		public GameObject gameObject => this;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] types) : this(name, true)
 		{
 			Engine.live.Add(this);
@@ -109,7 +107,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return owner; } internal set { owner = value; } }
 		public Transform transform => owner.transform;
 		public override string name { get { return owner.name; } set { owner.name = value; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public T GetComponent<T>() => owner.GetComponent<T>();
 		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 		public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
@@ -145,8 +142,6 @@ namespace UnityEngine
 				parentTransform = value;
 				value?.children.Add(this);
 				position = world;
-				if (value != null && value.gameObject.isPrefab)
-					Engine.MakePrefab(gameObject);
 				Engine.Refresh(gameObject);
 			}
 		}
@@ -168,13 +163,9 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(System.Collections.IEnumerator routine) => Engine.Start(this, routine, null);
-		public Coroutine StartCoroutine(string methodName)
-		{
-			var m = Engine.Method(GetType(), methodName);
-			return Engine.Start(this, (System.Collections.IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { null }), methodName);
-		}
+		public Coroutine StartCoroutine(string methodName) =>
+			Engine.Start(this, (System.Collections.IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null), methodName);
 		public void StopCoroutine(string methodName) { Engine.Stop(c => c.owner == this && c.methodName == methodName); }
-		public void StopCoroutine(Coroutine routine) { Engine.Stop(c => c == routine); }
 		public void StopAllCoroutines() { Engine.Stop(c => c.owner == this); }
 	}
 

@@ -87,8 +87,10 @@ public class JobTests : GameTest
 		Assert.Equal(100f, UnityEngine.Object.FindObjectOfType<Boss>().MaxHP);
 		FlyUntil(() => UnityEngine.Object.FindObjectsOfType<BossBullet>().Length > 0, 3f, 2.4f);
 		Assert.True(UnityEngine.Object.FindObjectsOfType<BossBullet>().Length > 0);
+		FlyUntil(() => UnityEngine.Object.FindObjectsOfType<BossBullet>().Length == 0, 4f, 2.4f);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<BossBullet>());
 		float score = GameMaster.Instance.score;
-		Fly(3f, 0f);
+		FlyUntil(() => UnityEngine.Object.FindObjectOfType<Boss>() == null, 5f, 0f);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<Boss>());
 		Assert.InRange(GameMaster.Instance.score - score, 500, 560);
 		Assert.Equal(2, GameMaster.Instance.level);
