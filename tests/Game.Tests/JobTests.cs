@@ -38,7 +38,12 @@ public class JobTests : GameTest
 		Assert.NotNull(GameObject.Find("RabbitBullet(Clone)"));
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<EnemyLine>());
 		Assert.NotEqual(background, GameObject.Find("Background").transform.position.y);
-		Fly(8f);
+		Fly(1.5f);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<Enemy>(), e => e.transform.position.y < 4.5f);
+		FlyUntil(() => GameObject.Find("CFX3_Hit_SmokePuff(Clone)") != null, 5f);
+		GameObject smoke = GameObject.Find("CFX3_Hit_SmokePuff(Clone)");
+		Fly(6.5f);
+		Assert.True(smoke == null, "the hit effect ends");
 		Assert.True(float.Parse(Label("FlyDistanceLabel").TrimEnd('m'), NumberStyles.Any, CultureInfo.InvariantCulture) > 400);
 		float score = GameMaster.Instance.score;
 		Assert.True(score > 0 && score % 10 == 0, "enemies give their config score");
@@ -121,14 +126,14 @@ public class JobTests : GameTest
 		Wait(1);
 		Program.Swipe(false);
 		Wait(0.1f);
-		Assert.Equal(Constants.tripleShotID, PlayerPrefs.GetInt(Constants.bulletType));
+		Assert.Equal(1, PlayerPrefs.GetInt(Constants.bulletType));
 		Assert.True(Active("TripleAceIcon"));
 		Wait(0.4f);
 		Assert.False(Active("TripleAceIcon"));
 		Program.Swipe(true);
 		Program.Swipe(true);
 		Wait(0.1f);
-		Assert.Equal(Constants.laserID, PlayerPrefs.GetInt(Constants.bulletType));
+		Assert.Equal(2, PlayerPrefs.GetInt(Constants.bulletType));
 		Assert.True(Active("Laser") && Active("LaserIcon"));
 	}
 
