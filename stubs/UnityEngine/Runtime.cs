@@ -20,7 +20,7 @@ namespace UnityEngine
 		internal static void Advance()
 		{
 			frameCount++;
-			deltaTime = Math.Min(1f / 60f, 1f / 3f) * timeScale;
+			deltaTime = timeScale / 60f;
 			now += deltaTime;
 		}
 	}
