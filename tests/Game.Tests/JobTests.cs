@@ -89,12 +89,15 @@ public class JobTests : GameTest
 		Assert.Equal("Lv.1" + GameMaster.Instance.coinEarned % 10 + " Queen Moth is approaching!", Label("BossNameLabel"));
 		Fly(4.5f, 2.4f);
 		Assert.True(Active("ShieldLine"));
-		Assert.Equal(100f, UnityEngine.Object.FindObjectOfType<Boss>().MaxHP);
+		Boss boss = UnityEngine.Object.FindObjectOfType<Boss>();
+		Assert.Equal(100f, boss.MaxHP);
 		FlyUntil(() => UnityEngine.Object.FindObjectsOfType<BossBullet>().Length > 0, 3f, 2.4f);
 		Assert.True(UnityEngine.Object.FindObjectsOfType<BossBullet>().Length > 0);
 		FlyUntil(() => UnityEngine.Object.FindObjectsOfType<BossBullet>().Length == 0, 4f, 2.4f);
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<BossBullet>());
 		float score = GameMaster.Instance.score;
+		FlyUntil(() => boss.hpBar.Value < 1f, 2f, 0f);
+		Assert.InRange(boss.hpBar.Value, 0f, 0.99f);
 		FlyUntil(() => UnityEngine.Object.FindObjectOfType<Boss>() == null, 5f, 0f);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<Boss>());
 		Assert.InRange(GameMaster.Instance.score - score, 500, 560);
