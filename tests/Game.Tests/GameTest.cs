@@ -46,11 +46,11 @@ public abstract class GameTest
 			if (craft != null)
 			{
 				Vector3 p = craft.transform.position;
-				bool threat = UnityEngine.Object.FindObjectsOfType<Meteor>().Any(m => m.transform.position.y < -0.01f && Near(m.transform.position, p))
-					|| UnityEngine.Object.FindObjectsOfType<BossBullet>().Any(b => b.transform.position.y < p.y + 2.5f && Near(b.transform.position, p));
-				if (threat)
+				Vector3[] falling = UnityEngine.Object.FindObjectsOfType<Meteor>().Where(m => m.transform.position.y < -0.01f).Select(m => m.transform.position)
+					.Concat(UnityEngine.Object.FindObjectsOfType<BossBullet>().Select(b => b.transform.position)).ToArray();
+				if (falling.Any(t => t.y < p.y + 2.5f && Near(t, p)))
 					Program.Drag(p.x + (p.x > 0.6f ? -1.2f : 1.2f));
-				else if (Mathf.Abs(p.x - home) > 0.01f && !UnityEngine.Object.FindObjectsOfType<Meteor>().Any(m => m.transform.position.y < -0.01f) && !UnityEngine.Object.FindObjectsOfType<BossBullet>().Any())
+				else if (Mathf.Abs(p.x - home) > 0.01f && falling.Length == 0)
 					Program.Drag(home);
 			}
 			Program.Wait(1 / 60f);
