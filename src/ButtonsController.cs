@@ -472,9 +472,7 @@ public class ButtonsController : MonoBehaviour {
 		AnimatorController(tk2dSpriteAnimatorMovement, false);
         AnimatorController(tk2dSpriteAnimatorShop, false);
 
-        // GameObject.Find only finds active objects, so this throws if TutBg is already inactive
-        // or missing.
-        GameObject.Find("TutBg").SetActive(false);
+        tutBackground.SetActive(false);
     }
 
     public void goBackToMovementPage()
@@ -720,6 +718,7 @@ public class ButtonsController : MonoBehaviour {
 		GameMaster.Instance.isUseSlowThisGame = false;
 		GameMaster.Instance.level = 1;
 		gameController.bossNum = 0;
+		PlayerPrefs.SetInt("AngelBless", 0);
 		GamePlayUI gamePlayUI = gameController.gamePlayUI.GetComponent<GamePlayUI>();
 		gamePlayUI.Initialize();
 
@@ -751,6 +750,8 @@ public class ButtonsController : MonoBehaviour {
 		GameMaster.Instance.level = 1;
 		GameMaster.Instance.speedLevel = 1;
 		gameController.bossNum = 0;
+		PlayerPrefs.SetInt("AngelBless", 0);
+		FindObjectOfType<MainMenu>().UpdateAngelBless();
 
 		player.StopAllCoroutines();
 		gameController.StopAllCoroutines();
@@ -774,6 +775,8 @@ public class ButtonsController : MonoBehaviour {
 	public void ReadyFromResult() {
 		resultPanel.SetActive(false);
 		mainMenu.SetActive(true);
+		upgradeController.UpdateLabel();
+		FindObjectOfType<MainMenu>().UpdateAngelBless();
 	}
 
 	public void ShowUpgradePanel() {

@@ -8,4 +8,5 @@ public static class Constants {
 	public const int laserID = 2;
 	public const string singleShotName = "SingleShotLevel";
 	public const string tripleShotName = "TripleShotLevel";
+	public const string laserName = "LaserLevel";
 }

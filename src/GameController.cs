@@ -209,8 +209,8 @@ public class GameController : MonoBehaviour {
     		GameObject newBoss  = Instantiate(boss[bossIndex]) ;
     		//hp increase per level
             float bhp = 0;
-            // Boss HP compounds per level as hp = hp * 1.25 + base; with base 100, level 1 gives
-            // 100, level 2 gives 225 and level 3 gives 381.25.
+            // Boss HP compounds per level as hp = hp * 1.25 + base; with base 1500, level 1 gives
+            // 1500, level 2 gives 3375 and level 3 gives 5718.75.
             for(int i = 0; i < GameMaster.Instance.level; i++)
             {
                 bhp *= 1.25f;
@@ -311,6 +311,7 @@ public class GameController : MonoBehaviour {
 		scoreLabel.text = "0";
 		GameMaster.Instance.isDualShot = false;
 		GameMaster.Instance.isMagnet = false;
+		GameMaster.Instance.isDoubleScore = false;
                         
 		countToBossValue = 0;
 		isBossTime = false;
@@ -355,7 +356,8 @@ public class GameController : MonoBehaviour {
 			hatchlingRight.SpawnBullet();
 		}
         // Each AngelBless value is cleared after it is applied, so a blessing affects only one
-        // run; 3 stores one extra final flight.
+        // run; 3 stores one extra final flight. 5 and 6 act during the run and are cleared when it
+        // ends.
         if(PlayerPrefs.GetInt("AngelBless") != 0)
         {
             switch(PlayerPrefs.GetInt("AngelBless")) {
@@ -377,10 +379,8 @@ public class GameController : MonoBehaviour {
                         PlayerPrefs.SetInt("AngelBless", 0);
                     break;
                 case 5:
-                        PlayerPrefs.SetInt("AngelBless", 0);
                     break;
                 case 6:
-                        PlayerPrefs.SetInt("AngelBless", 0);
                     break;
                 case 7:
                         PlayerPrefs.SetInt("AngelBless", 0);
@@ -492,6 +492,7 @@ public class GameController : MonoBehaviour {
             GameMaster.Instance.level = 1;
             GameMaster.Instance.speedLevel = 1;
             Time.timeScale = 1f;
+            PlayerPrefs.SetInt("AngelBless", 0);
             ClearObjects();
 
     	}

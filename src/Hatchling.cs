@@ -20,13 +20,11 @@ public class Hatchling : MonoBehaviour {
             newBullet.GetComponent<Bullet>().ignoreXML = true;
             if (this.name == "HatchlingLeft")
             {
-                // The (int) cast truncates the level multiplier; with mod 1.5 at level 2, 1.5
-                // becomes 1, so damage stays at the base value.
-                newBullet.GetComponent<Bullet>().damage = GameMaster.Instance.damageBaseRabbit * (int)Mathf.Pow(GameMaster.Instance.damageModRabbit, PlayerPrefs.GetInt("LeftHatchlingLevel", 1) - 1);
+                newBullet.GetComponent<Bullet>().damage = GameMaster.Instance.damageBaseRabbit * Mathf.Pow(GameMaster.Instance.damageModRabbit, PlayerPrefs.GetInt("LeftHatchlingLevel", 1) - 1);
             }
             else
             {
-                newBullet.GetComponent<Bullet>().damage = GameMaster.Instance.damageBaseRabbit * (int)Mathf.Pow(GameMaster.Instance.damageModRabbit, PlayerPrefs.GetInt("RightHatchlingLevel", 1) - 1);
+                newBullet.GetComponent<Bullet>().damage = GameMaster.Instance.damageBaseRabbit * Mathf.Pow(GameMaster.Instance.damageModRabbit, PlayerPrefs.GetInt("RightHatchlingLevel", 1) - 1);
             }
             newBullet.transform.position = gunSpot.transform.position;
             // The delay is scaled by timeScale, so under slow time the real-time fire rate stays

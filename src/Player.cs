@@ -82,7 +82,7 @@ public class Player : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (GameMaster.Instance.playerBulletLevel == 2 && GameMaster.Instance.isDualShot) {
+		if (GameMaster.Instance.bulletType == Constants.laserID && GameMaster.Instance.isDualShot) {
 			laser.transform.localPosition = new Vector3(-0.1f, laser.transform.localPosition.y, laser.transform.localPosition.z);
 			laser2.SetActive(true);
 		} else {
@@ -125,10 +125,9 @@ public class Player : MonoBehaviour {
 		// StopCoroutine by name only affects coroutines that were started with the same string
 		// name.
 		StopCoroutine (stop);
+		StopCoroutine (start);
 		if (!isLaser) {
 			StartCoroutine (start);
-		} else {
-			StopCoroutine (start);
 		}
 		laser.SetActive (isLaser);
 	}
@@ -269,9 +268,9 @@ public class Player : MonoBehaviour {
 			PlayerPrefs.SetInt("StoredSlow", storedSlow);
 		}
 
-		// The speed drop happens even when no stock was spent, and it can take a speed level of
-		// 1.2 down to 0.8.
-		if (GameMaster.Instance.speedLevel > 1.0f) {
+		// The speed drop comes with a spent Clock only, and it can take a speed level of 1.2 down
+		// to 0.8.
+		if (GameMaster.Instance.isUseSlowThisGame && GameMaster.Instance.speedLevel > 1.0f) {
 			GameMaster.Instance.speedLevel -= 0.4f;
 		} 
 		
@@ -298,8 +297,8 @@ public class Player : MonoBehaviour {
 		GameMaster.Instance.powerShotDuration = GameMaster.Instance.powerShotDurationBase + skillLevel * GameMaster.Instance.powerShotDurationMod;
 		
 		StartCoroutine("IE_PowerShot");
-		// Duration is base plus the skill level times the per-level bonus; with base 5, bonus 1
-		// and level 2 the power shot lasts 7 seconds.
+		// Duration is base plus the skill level times the per-level bonus; with base 1, bonus 0.2
+		// and level 2 the power shot lasts 1.4 seconds.
 		yield return new WaitForSeconds(GameMaster.Instance.powerShotDuration);
 		StopCoroutine("IE_PowerShot");
 		SpawnBullet();
@@ -398,8 +397,8 @@ public class Player : MonoBehaviour {
 		// keeps its own end time.
 		GameMaster.Instance.dualShotDuration = (int) (GameMaster.Instance.dualshotDurationBase + skillLevel*GameMaster.Instance.dualshotDurationMod);
 		
-		// GetDualShot stops this coroutine before starting it again, so the flag can still be set
-		// here and the new pickup then returns at once.
+		// GetDualShot clears the flag before starting this again, so a new pickup restarts the
+		// timer.
 		if (GameMaster.Instance.isDualShot) {
 			yield break;
 		}
@@ -459,8 +458,9 @@ public class Player : MonoBehaviour {
 	    this.IsDead = true;
 	    
 	    // Stops GameController's coroutines at once so nothing keeps spawning while the continue
-	    // choices are shown.
+	    // choices are shown. A boss spawn still pending ends with them, so boss time then ends too.
 	    this.gameController.StopAllCoroutines();
+	    this.gameController.isBossTime = GameObject.FindObjectOfType<Boss>() != null;
 	    
 		this.gamePlayUI.SingleAceIcon.SetActive(false);
 		this.gamePlayUI.TripleAceIcon.SetActive(false);
@@ -586,11 +586,9 @@ public class Player : MonoBehaviour {
         
         var renderer = this.GetComponent<MeshRenderer>();
         var t = Time.deltaTime;
-        // Each pass adds one frame's time plus 0.1, so the 3-second limit is reached slightly
-        // early; blinks every 0.1 s.
+        // Each pass adds the 0.1 s it waits, so it lasts 3 seconds; blinks every 0.1 s.
         while (t < 3) {
             renderer.enabled = !renderer.enabled;
-            t += Time.deltaTime;
             yield return new WaitForSeconds(0.1f);
             t += 0.1f;
         }
@@ -624,6 +622,7 @@ public class Player : MonoBehaviour {
 	
 	public void GetDualShot(GameObject go) {
 		StopCoroutine("DualShotEvent");
+		GameMaster.Instance.isDualShot = false;
 		StartCoroutine("DualShotEvent");
 		Destroy (go);
 	}
@@ -640,6 +639,7 @@ public class Player : MonoBehaviour {
 	
 	public void GetDoubleScore(GameObject go) {
 		StopCoroutine("DoubleScoreEvent");
+		GameMaster.Instance.isDoubleScore = false;
 		StartCoroutine("DoubleScoreEvent");
 		Destroy (go);
 	}

@@ -129,9 +129,11 @@ public class RankingScript : MonoBehaviour
 
     /// <summary>
     /// Each result item is placed at the start-of-next-item marker of the one before it; items from
-    /// earlier calls are not removed.
+    /// earlier calls are removed first.
     /// </summary>
     public void OnGetLeaderboardComplete(List<FacebookScore> listScore) {
+        foreach (Transform item in FBScrollView.contentContainer.transform)
+            Destroy(item.gameObject);
         GameObject startPointForNextItem = null;
         int i = 0;
         foreach (var score in listScore) {

@@ -352,11 +352,8 @@ public class UpgradeController : MonoBehaviour
         {
             // A nonzero level means an owned companion, so the panel switches to the upgrade
             // sprite set.
-            if (level > 0)
-            {
-                ChangeSpriteLanguage csl = newSkillsPanel.GetComponentInChildren<ChangeSpriteLanguage>();
-                csl.SpriteBaseName = "upgradeitems2";
-            }
+            ChangeSpriteLanguage csl = newSkillsPanel.GetComponentInChildren<ChangeSpriteLanguage>();
+            csl.SpriteBaseName = level > 0 ? "upgradeitems2" : "upgradeitems";
             newSkillsPanel.SetActive(true);
         }
         else

@@ -179,6 +179,11 @@ public static class Scenes
 		player.powerShotBullet = Bullet("PowerShotBullet", 5);
 		player.laser = Obj("Laser", pgo, false, -0.03f, 3f);
 		player.laser2 = Obj("Laser2", pgo, false, 0.1f, 3f);
+		foreach (var beam in new[] { player.laser, player.laser2 })
+		{
+			beam.AddComponent<Laser>();
+			Box(beam, "Untagged", 0.3f, 8f).offset = new Vector2(0, 1f);
+		}
 		player.gunSpot = Obj("GunSpot", pgo, true, 0, 0.5f);
 		player.hyperFly = Obj("HyperFly", pgo, false);
 		player.hyperFly.AddComponent<HyperFlight>();
@@ -419,7 +424,7 @@ public static class Scenes
 		atk.LaserBullet = Obj("LaserBullet", atk.upgradeSkillPanel, false);
 		atk.skillItems = new GameObject[3];
 		string[,] weapons = { { "SingleShotNew", Constants.singleShotName, "One straight shot." },
-			{ "TripleShotNew", Constants.tripleShotName, "Three shots that fan out." }, { "LaserNew", "LaserLevel", "A beam of moonlight." } };
+			{ "TripleShotNew", Constants.tripleShotName, "Three shots that fan out." }, { "LaserNew", Constants.laserName, "A beam of moonlight." } };
 		for (int i = 0; i < 3; i++)
 		{
 			var weapon = With<AtkItem>(weapons[i, 0], atk.gameObject);

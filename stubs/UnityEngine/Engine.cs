@@ -1,5 +1,6 @@
 // Stand-in for the Unity player loop: the frame the host advances (Engine.Frame), the lifecycle
-// calls, coroutines, Instantiate's copy, Destroy at the end of the frame and 2D trigger physics.
+// calls, coroutines, Instantiate's copy, Destroy at the end of the frame and 2D trigger physics
+// (enter on the step two boxes begin to overlap, stay on each later step while they do).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -300,19 +301,24 @@ namespace UnityEngine
 						if (!touching.Contains((boxes[i], boxes[j])))
 							entered.Add((boxes[i], boxes[j]));
 					}
-			touching = now;
 			foreach (var (a, b) in entered)
 			{
-				Trigger(a.gameObject, b);
-				Trigger(b.gameObject, a);
+				Trigger(a.gameObject, b, "OnTriggerEnter2D");
+				Trigger(b.gameObject, a, "OnTriggerEnter2D");
 			}
+			foreach (var (a, b) in now.Intersect(touching).ToArray())
+			{
+				Trigger(a.gameObject, b, "OnTriggerStay2D");
+				Trigger(b.gameObject, a, "OnTriggerStay2D");
+			}
+			touching = now;
 		}
 
-		static void Trigger(GameObject g, Collider2D other)
+		static void Trigger(GameObject g, Collider2D other, string message)
 		{
 			foreach (var b in g.components.OfType<MonoBehaviour>().ToArray())
 				if (b.running && !g.destroyed)
-					Call(b, "OnTriggerEnter2D", other);
+					Call(b, message, other);
 		}
 
 		// Objects destroyed during a fixed step are gone before the next one, so a frame of several

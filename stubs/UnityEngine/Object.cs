@@ -112,7 +112,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 	}
 
-	public class Transform : Component
+	public class Transform : Component, System.Collections.IEnumerable
 	{
 		[NonSerialized] internal Transform parentTransform;
 		[NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -146,6 +146,7 @@ namespace UnityEngine
 		}
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
+		public System.Collections.IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 	}
 
 	public class Behaviour : Component

@@ -50,7 +50,7 @@ public class RuleTests : GameTest
 		Wait(0.5f);
 		Assert.Equal(17.28f, GameObject.Find("Bullet4(Clone)").GetComponent<Bullet>().damage, 3);
 		Tap("GameController", "PowerShot");
-		Assert.Equal(7f, GameMaster.Instance.powerShotDuration);
+		Assert.Equal(1.4f, GameMaster.Instance.powerShotDuration, 3);
 		Program.Press("Fire2");
 		Assert.Equal(80, GameMaster.Instance.hyperFlightDistance);
 	}
@@ -84,10 +84,10 @@ public class RuleTests : GameTest
 		FlyUntil(() => Active("BossWarning"), 30f, 2.4f);
 		Fly(1.5f, 2.4f);
 		Boss boss = Find<Boss>();
-		Assert.Equal(381.25f, boss.MaxHP);
+		Assert.Equal(5718.75f, boss.MaxHP);
 		Assert.Empty(Object.FindObjectsOfType<Enemy>());
 		Tap("GameController", "SlowTime");
-		Assert.Equal(381.25f * 0.75f, boss.HP, 2);
+		Assert.Equal(5718.75f * 0.75f, boss.HP, 2);
 		Assert.Equal(0, PlayerPrefs.GetInt("StoredSlow"));
 	}
 
