@@ -137,6 +137,13 @@ public class JobTests : GameTest
 		Wait(0.1f);
 		Assert.Equal(2, PlayerPrefs.GetInt(Constants.bulletType));
 		Assert.True(Active("Laser") && Active("LaserIcon"));
+		Wait(2.5f);
+		EnemyLine line = UnityEngine.Object.FindObjectOfType<EnemyLine>();
+		Assert.Null(line.slots[2].GetComponentInChildren<Enemy>());
+		Assert.All(line.slots.Where((slot, i) => i != 2), slot => Assert.Equal(1f, slot.GetComponentInChildren<Enemy>().hpBar.Value));
+		Drop(5, 0, -1.5f);
+		Wait(0.5f);
+		Assert.True(Active("Laser2"));
 	}
 
 	[Fact]
@@ -493,6 +500,7 @@ public class JobTests : GameTest
 			Tap("ButtonsController", "ShowUpgradePanel");
 			Tap("UpgradeController", "ItemOnclick", "Love Beam");
 			Assert.Equal("ラブビーム", Label("SelectedItemName"));
+			Assert.Equal("数秒間、愛のビームを放ちます。", Label("SelectedItemDescription"));
 			Assert.Equal("upgradeitems_J", GameObject.Find("NewSkillsSprite").GetComponent<tk2dSprite>().CurrentSprite.name);
 		}
 		finally

@@ -46,9 +46,22 @@ public class RuleTests : GameTest
 		PlayerPrefs.SetInt("PowerShotLevel", 2);
 		PlayerPrefs.SetInt("HyperFlightLevel", 1);
 		PlayerPrefs.SetInt("StoredPowerShot", 1);
+		PlayerPrefs.SetInt("LeftHatchling", 1);
+		PlayerPrefs.SetInt("LeftHatchlingLevel", 3);
+		PlayerPrefs.SetInt(Constants.laserName, 2);
 		StartRun();
 		Wait(0.5f);
 		Assert.Equal(17.28f, GameObject.Find("Bullet4(Clone)").GetComponent<Bullet>().damage, 3);
+		Assert.Equal(11.25f, GameObject.Find("RabbitBullet(Clone)").GetComponent<Bullet>().damage, 3);
+		Program.Swipe(true);
+		Wait(1);
+		var golem = (GameObject)Object.Instantiate(Find<GameController>().enemies[2]);
+		golem.transform.position = new Vector3(0, 3, 0);
+		Wait(1 / 60f);
+		Enemy target = golem.GetComponent<Enemy>();
+		target.HP = 1000;
+		Wait(0.5f);
+		Assert.Equal(1000 - 200 * 1.44f * 0.5f, target.HP, 0);
 		Tap("GameController", "PowerShot");
 		Assert.Equal(1.4f, GameMaster.Instance.powerShotDuration, 3);
 		Program.Press("Fire2");
@@ -129,12 +142,23 @@ public class RuleTests : GameTest
 		Drop(7, 0, -1.5f);
 		Wait(0.5f);
 		Assert.True(GameMaster.Instance.isDualShot && GameMaster.Instance.isMagnet && GameMaster.Instance.isDoubleScore);
-		Fly(6f);
-		Assert.False(GameMaster.Instance.isDualShot);
+		Fly(2f);
+		Drop(5, 0, -1.5f);
+		Drop(7, 0, -1.5f);
+		Fly(4f);
+		Assert.True(GameMaster.Instance.isDualShot);
 		Assert.False(GameMaster.Instance.isMagnet);
 		Assert.False(Active("Magnet"));
+		Fly(2f);
+		Assert.False(GameMaster.Instance.isDualShot);
 		Assert.True(GameMaster.Instance.isDoubleScore);
-		Fly(4f);
+		Fly(4.5f);
+		Assert.False(GameMaster.Instance.isDoubleScore);
+		Drop(7, 0, -1.5f);
+		Wait(0.5f);
+		Tap("ButtonsController", "PauseOnclick");
+		Tap("ButtonsController", "RetryOnclick");
+		Tap("PauseConfirmController", "YES");
 		Assert.False(GameMaster.Instance.isDoubleScore);
 	}
 
@@ -230,6 +254,90 @@ public class RuleTests : GameTest
 		Wait(1);
 		Assert.True(Active("ResultPanel"));
 		Assert.Equal(1, PlayerPrefs.GetInt("StoredFinalFlight"));
+	}
+
+	[Fact]
+	public void TheClockSpendsAndTheContinueLastsAndGoesOn()
+	{
+		PlayerPrefs.SetInt("StoredSlow", 1);
+		StartRun();
+		Wait(1);
+		GameMaster.Instance.speedLevel = 1.4f;
+		Tap("GameController", "SlowTime");
+		Assert.Equal(1.4f, GameMaster.Instance.speedLevel, 3);
+		Assert.Equal(1, PlayerPrefs.GetInt("StoredSlow"));
+		GameMaster.Instance.speedLevel = 1f;
+		GameController gc = Find<GameController>();
+		FlyUntil(() => gc.isBossTime, 30f, 2.4f);
+		Assert.Null(Find<Boss>());
+		EnemyLine line = Find<EnemyLine>();
+		Player craft = Craft;
+		craft.Hit();
+		Wait(0.1f);
+		Tap("ContinueAdWindow", "WatchAd");
+		Wait(2.9f);
+		craft.Hit();
+		Assert.False(craft.IsDead);
+		FlyUntil(() => Find<Boss>() != null || Object.FindObjectsOfType<EnemyLine>().Any(l => l != line), 5f, 2.4f);
+		Assert.True(Find<Boss>() != null || Object.FindObjectsOfType<EnemyLine>().Any(l => l != line), "the run goes on");
+		Wait(0.3f);
+		craft.Hit();
+		Assert.True(craft.IsDead);
+	}
+
+	[Fact]
+	public void OneFireLoopAtATime()
+	{
+		StartGame();
+		Program.Swipe(false);
+		Tap("ButtonsController", "StartOnclick");
+		Wait(1);
+		Assert.InRange(Object.FindObjectsOfType<Bullet>().Length, 30, 51);
+	}
+
+	[Fact]
+	public void ADropBlessingLastsItsRunAndTheMenuComesBackUpToDate()
+	{
+		PlayerPrefs.SetInt("AngelBless", 5);
+		StartGame();
+		Assert.True(Active("AngelBless5"));
+		Tap("ButtonsController", "StartOnclick");
+		Fly(2f);
+		Assert.Equal(5, PlayerPrefs.GetInt("AngelBless"));
+		GameMaster.Instance.coinEarned = 29;
+		WaitUntilDead();
+		Tap("ContinueAdWindow", "Refuse");
+		Wait(1);
+		Tap("ButtonsController", "ReadyFromResult");
+		Assert.Equal(0, PlayerPrefs.GetInt("AngelBless"));
+		Assert.False(Active("AngelBless5"));
+		Assert.Equal("5029", Label("GoldLabel"));
+	}
+
+	[Fact]
+	public void MenusShowOnlyTheirCurrentState()
+	{
+		PlayerPrefs.SetInt("LeftHatchling", 1);
+		PlayerPrefs.SetInt("LeftHatchlingLevel", 1);
+		StartGame();
+		Tap("ButtonsController", "goToTutorialPage");
+		var log = new System.IO.StringWriter();
+		System.Console.SetError(log);
+		Tap("ButtonsController", "goToMainMenu");
+		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.True(Active("MainMenuPanel"));
+		Tap("ButtonsController", "ShowUpgradePanel");
+		Tap("UpgradeController", "ItemOnclick", "Hatchling Left");
+		Assert.Equal("upgradeitems2_E", GameObject.Find("NewSkillsSprite").GetComponent<tk2dSprite>().CurrentSprite.name);
+		Tap("UpgradeController", "ItemOnclick", "Love Beam");
+		Assert.Equal("upgradeitems_E", GameObject.Find("NewSkillsSprite").GetComponent<tk2dSprite>().CurrentSprite.name);
+		Tap("ButtonsController", "CloseUpgradePanel");
+		Tap("ButtonsController", "ShowRanking");
+		Tap("RankingScript", "FacebookOnclick");
+		Prime31.Facebook.instance.postScore(1200, posted => { });
+		Tap("RankingScript", "FacebookOnclick");
+		Tap("RankingScript", "FacebookOnclick");
+		Assert.Single(Object.FindObjectsOfType<FacebookRankItem>());
 	}
 
 	[Fact]
