@@ -293,25 +293,25 @@ namespace UnityEngine
 			var boxes = live.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider2D>()).Where(b => b.enabled).ToArray();
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			var entered = new List<(Collider2D, Collider2D)>();
+			var stayed = new List<(Collider2D, Collider2D)>();
 			for (int i = 0; i < boxes.Length; i++)
 				for (int j = i + 1; j < boxes.Length; j++)
 					if (boxes[i].Overlaps(boxes[j]))
 					{
 						now.Add((boxes[i], boxes[j]));
-						if (!touching.Contains((boxes[i], boxes[j])))
-							entered.Add((boxes[i], boxes[j]));
+						(touching.Contains((boxes[i], boxes[j])) ? stayed : entered).Add((boxes[i], boxes[j]));
 					}
+			touching = now;
 			foreach (var (a, b) in entered)
 			{
 				Trigger(a.gameObject, b, "OnTriggerEnter2D");
 				Trigger(b.gameObject, a, "OnTriggerEnter2D");
 			}
-			foreach (var (a, b) in now.Intersect(touching).ToArray())
+			foreach (var (a, b) in stayed)
 			{
 				Trigger(a.gameObject, b, "OnTriggerStay2D");
 				Trigger(b.gameObject, a, "OnTriggerStay2D");
 			}
-			touching = now;
 		}
 
 		static void Trigger(GameObject g, Collider2D other, string message)

@@ -278,8 +278,9 @@ public class RuleTests : GameTest
 		Wait(2.9f);
 		craft.Hit();
 		Assert.False(craft.IsDead);
-		FlyUntil(() => Find<Boss>() != null || Object.FindObjectsOfType<EnemyLine>().Any(l => l != line), 5f, 2.4f);
-		Assert.True(Find<Boss>() != null || Object.FindObjectsOfType<EnemyLine>().Any(l => l != line), "the run goes on");
+		System.Func<bool> goesOn = () => Find<Boss>() != null || Object.FindObjectsOfType<EnemyLine>().Any(l => l != line);
+		FlyUntil(goesOn, 5f, 2.4f);
+		Assert.True(goesOn(), "the run goes on");
 		Wait(0.3f);
 		craft.Hit();
 		Assert.True(craft.IsDead);
