@@ -321,7 +321,7 @@ public class GameController : MonoBehaviour {
                 GameMaster.Instance.level = 1;
                 GameMaster.Instance.speedLevel = 1;
 
-                GameMaster.Instance.playerBulletLevel = PlayerPrefs.GetInt("PlayerBulletLevel", 0); //bullet level
+                GameMaster.Instance.playerBulletLevel = PlayerPrefs.GetInt(Constants.singleShotName, 0); //bullet level
 
 		slowLabel.text = PlayerPrefs.GetInt("StoredSlow", 0).ToString();
 

@@ -28,7 +28,7 @@ public class Profile : MonoBehaviour {
 		coinEarnedLabel.text = GameMaster.Instance.bestCoinEarned.ToString();
 		GameMaster.Instance.flightCount = PlayerPrefs.GetInt("FlightCount", 0);
 		flightCountLabel.text = GameMaster.Instance.flightCount.ToString();
-		GameMaster.Instance.playerBulletLevel = PlayerPrefs.GetInt("PlayerBulletLevel", 0);
+		GameMaster.Instance.playerBulletLevel = PlayerPrefs.GetInt(Constants.singleShotName, 0);
 		weaponLevelLabel.text = "LV. " + (GameMaster.Instance.playerBulletLevel + 1).ToString();
 		// The saved bullet level indexes Player.bullets directly, so it must be below the number
 		// of bullet prefabs.

@@ -222,7 +222,7 @@ public class UpgradeController : MonoBehaviour
         storedFinalFlightLabel.text = storedFinalFlight.ToString();
 
         // Check current weapon's level
-        GameMaster.Instance.playerBulletLevel = PlayerPrefs.GetInt("PlayerBulletLevel", 0);
+        GameMaster.Instance.playerBulletLevel = PlayerPrefs.GetInt(Constants.singleShotName, 0);
         // Weapon level is zero-based: level 0 shows "Lv.1", and the last index of player.bullets
         // shows "Max!". With 5 bullets, level 4 is max.
         if (GameMaster.Instance.playerBulletLevel + 1 == player.bullets.Length)

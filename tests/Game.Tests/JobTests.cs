@@ -306,13 +306,14 @@ public class JobTests : GameTest
 		PlayerPrefs.SetFloat("BestScore", 1234f);
 		PlayerPrefs.SetFloat("BestFlyDistance", 900f);
 		PlayerPrefs.SetInt("FlightCount", 3);
+		PlayerPrefs.SetInt(Constants.singleShotName, 2);
 		StartGame();
 		Tap("ButtonsController", "ShowProfile");
 		Assert.Equal("1,234", Label("ProfileBestScoreLabel"));
 		Assert.Equal("900m", Label("ProfileDistanceLabel"));
 		Assert.Equal("3", Label("ProfileFlightCountLabel"));
 		Assert.Equal("5000", Label("ProfileGoldLabel"));
-		Assert.Equal("LV. 1", Label("ProfileWeaponLevelLabel"));
+		Assert.Equal("LV. 3", Label("ProfileWeaponLevelLabel"));
 		Assert.Equal(PlayerPrefs.GetString("uuid"), Label("ProfileUserIdLabel"));
 		Tap("ButtonsController", "CloseProfile");
 		Assert.True(Active("MainMenuPanel"));
