@@ -7,8 +7,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts from empty PlayerPrefs, a fresh GameMaster, a seeded Random and the host's Title
-/// scene, and drives the game with the host's own calls.
+/// Each test starts from empty PlayerPrefs, a fresh GameMaster, the clock at zero, a seeded Random and
+/// the host's Title scene, and drives the game with the host's own calls.
 /// </summary>
 public abstract class GameTest
 {
@@ -17,6 +17,8 @@ public abstract class GameTest
 		PlayerPrefs.DeleteAll();
 		typeof(GameMaster).GetField("_singleton", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Time.timeScale = 1;
+		typeof(Time).GetField("now", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0d);
+		typeof(Engine).GetField("fixedTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0d);
 		UnityEngine.Random.InitState(7);
 		Program.Start();
 	}

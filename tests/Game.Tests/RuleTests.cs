@@ -57,7 +57,7 @@ public class RuleTests : GameTest
 		Wait(1);
 		var golem = (GameObject)Object.Instantiate(Find<GameController>().enemies[2]);
 		golem.transform.position = new Vector3(0, 3, 0);
-		Wait(1 / 60f);
+		Wait(2 / 60f);
 		Enemy target = golem.GetComponent<Enemy>();
 		target.HP = 1000;
 		Wait(0.5f);
