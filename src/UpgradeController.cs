@@ -224,7 +224,7 @@ public class UpgradeController : MonoBehaviour
         // Check current weapon's level
         GameMaster.Instance.playerBulletLevel = PlayerPrefs.GetInt(Constants.singleShotName, 0);
         // Weapon level is zero-based: level 0 shows "Lv.1", and the last index of player.bullets
-        // shows "Max!". With 5 bullets, level 4 is max.
+        // shows "Max!". With 6 bullets, level 5 is max.
         if (GameMaster.Instance.playerBulletLevel + 1 == player.bullets.Length)
         {
             weaponLevelLabel.text = LocalizeText.Localize("Max!");

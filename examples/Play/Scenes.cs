@@ -173,10 +173,10 @@ public static class Scenes
 		var pgo = player.gameObject;
 		pgo.AddComponent<MeshRenderer>();
 		player.gameController = gc;
-		player.bullets = new GameObject[5];
-		for (int i = 0; i < 5; i++)
+		player.bullets = new GameObject[6];
+		for (int i = 0; i < 6; i++)
 			player.bullets[i] = Bullet("Bullet" + (i + 1), i);
-		player.powerShotBullet = Bullet("PowerShotBullet", 5);
+		player.powerShotBullet = Bullet("PowerShotBullet", 6);
 		player.laser = Obj("Laser", pgo, false, -0.03f, 3f);
 		player.laser2 = Obj("Laser2", pgo, false, 0.1f, 3f);
 		foreach (var beam in new[] { player.laser, player.laser2 })

@@ -171,8 +171,10 @@ public class RuleTests : GameTest
 		PlayerPrefs.SetInt("RightHatchlingLevel", 25);
 		PlayerPrefs.SetInt("PowerShotLevel", 7);
 		PlayerPrefs.SetInt("LaserLevel", 5);
+		PlayerPrefs.SetInt(Constants.singleShotName, 4);
 		PlayerPrefs.SetInt("MoneyStored", 100);
 		StartGame();
+		Assert.Equal("Lv.5", Label("WeaponLevelLabel"));
 		Tap("ButtonsController", "ShowUpgradePanel");
 		Tap("UpgradeController", "ItemOnclick", "Love Beam");
 		Assert.True(Active("LimitReachedPanel"));
@@ -200,6 +202,20 @@ public class RuleTests : GameTest
 		Tap("SkillPanel", "YES");
 		Assert.True(Active("SkillNoMoneyPanel"));
 		Assert.Equal(0, PlayerPrefs.GetInt("MagnetLevel"));
+		Wait(1.6f);
+		PlayerPrefs.SetInt("MoneyStored", 98765);
+		Tap("UpgradeController", "UpgradeOnclick", "Upgrade weapon");
+		Tap("AtkPanel", "SkillItemOnclick", "SingleShotNew");
+		Tap("AtkPanel", "YES");
+		Assert.Equal(5, PlayerPrefs.GetInt(Constants.singleShotName));
+		Tap("ButtonsController", "CloseUpgradePanel");
+		Assert.Equal("Max!", Label("WeaponLevelLabel"));
+		Tap("ButtonsController", "ShowProfile");
+		Assert.Equal("LV. 6", Label("ProfileWeaponLevelLabel"));
+		Tap("ButtonsController", "CloseProfile");
+		Tap("ButtonsController", "ShowUpgradePanel");
+		Tap("AtkPanel", "SkillItemOnclick", "SingleShotNew");
+		Assert.True(Active("AtkLimitReachedPanel"));
 	}
 
 	[Fact]
