@@ -275,8 +275,9 @@ public class Boss : MonoBehaviour {
             GameMaster.Instance.speedLevel += 0.2f;
             Debug.Log("In game speed is  is " + GameMaster.Instance.speedLevel);
             // Destroy takes effect at the end of the frame, so clearing the enemies and spawning
-            // new ones below still run.
+            // new ones below still run; disabling it keeps the payout to one physics step.
             Destroy(gameObject);
+            enabled = false;
             Enemy[] enemies = FindObjectsOfType<Enemy>();
             for (int i = 0, l = enemies.Length; i < l; ++i)
                 enemies[i].SendMessage("ApplyDamage", 9999999);
@@ -295,6 +296,7 @@ public class Boss : MonoBehaviour {
 
             GameMaster.Instance.speedLevel += 1f;
             Destroy(gameObject);
+            enabled = false;
             gameController.SpawnEnemies();
         }
     }

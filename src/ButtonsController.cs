@@ -117,8 +117,8 @@ public class ButtonsController : MonoBehaviour {
 		GameMaster.Instance.isSoundOn = bool.Parse(PlayerPrefs.GetString("SoundToggle","true"));
 		soundToggle.IsOn = GameMaster.Instance.isSoundOn;
 		
-		// The AudioSource follows the sound flag, not the music flag.
-		audioSource.enabled = GameMaster.Instance.isSoundOn;
+		// The background music source follows the music flag.
+		audioSource.enabled = GameMaster.Instance.isMusicOn;
         upgradeController.ShowNguiLabels();
 
 		tk2dSpriteAnimatorMovement = tutMoveAnimation.GetComponent<tk2dSpriteAnimator>();
@@ -456,8 +456,7 @@ public class ButtonsController : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Turns off only the movement and shop animators, so the monster or weapons one keeps running
-    /// if the menu is opened from those pages.
+    /// Hides the tutorial pages and turns off their animators.
     /// </summary>
     public void goToMainMenu()
     {
@@ -470,6 +469,8 @@ public class ButtonsController : MonoBehaviour {
 		originalBackground.SetActive(true);
         mainMenu.SetActive(true);
 		AnimatorController(tk2dSpriteAnimatorMovement, false);
+		AnimatorController(tk2dSpriteAnimatorMonster, false);
+		AnimatorController(tk2dSpriteAnimatorWeapons, false);
         AnimatorController(tk2dSpriteAnimatorShop, false);
 
         tutBackground.SetActive(false);
@@ -635,16 +636,11 @@ public class ButtonsController : MonoBehaviour {
 		isOn = b2.IsOn;
 		b1.IsOn = b2.IsOn;
 		PlayerPrefs.SetString(str,isOn.ToString());
-		audioSource.enabled = b2.IsOn;
+		audioSource.enabled = GameMaster.Instance.isMusicOn;
 
-		// Music starts playing when turned on; turning sound on stops this source instead, since
-		// both toggles share one AudioSource.
-		if (audioSource.enabled) {
-			if (isMusic) {
-				audioSource.Play();
-			} else {
-				audioSource.Stop();
-			}
+		// Music starts playing when turned on; the sound toggle leaves the music source as it is.
+		if (audioSource.enabled && isMusic) {
+			audioSource.Play();
 		}
 	}
 

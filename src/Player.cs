@@ -541,6 +541,8 @@ public class Player : MonoBehaviour {
 				for (int i = 0 ; i < this.bgColliders.Length ; i++) {
 					this.bgColliders[i].enabled = true;
 				}
+				this.IsDead = false;
+				yield break;
 			}
 			else {
 				Time.timeScale = 1;
@@ -633,7 +635,6 @@ public class Player : MonoBehaviour {
 		StopCoroutine("MagnetEvent");
 		GameMaster.Instance.isMagnet = false;
 		StartCoroutine("MagnetEvent");
-		audioSource.PlayOneShot(gameController.audioManager.MagnetSound);
 		Destroy (go);
 	}
 	
@@ -650,7 +651,6 @@ public class Player : MonoBehaviour {
 	        return;
 	    }
 		HyperFlight(2);
-		audioSource.PlayOneShot(gameController.audioManager.HyperFlightSound);
 		Destroy (go);
 	}
 }

@@ -20,9 +20,9 @@ public class UnityAds : MonoBehaviour
 
 	public ShowOptions Options { get; set; }
 	/// <summary>
-	/// Checks readiness of the default placement, not of zoneId.
+	/// Checks readiness of the zoneId placement.
 	/// </summary>
-	public bool IsReady { get { return Advertisement.IsReady(); } }
+	public bool IsReady { get { return Advertisement.IsReady(zoneId); } }
 
 	/// <summary>
 	/// Initialize the Advertisement subsystem.
@@ -81,7 +81,7 @@ public class UnityAds : MonoBehaviour
 			return;
 
 		// Skip if precached ad is not ready.
-		if (!Advertisement.IsReady())
+		if (!Advertisement.IsReady(zoneId))
 			return;
 
 		// HandleShowResult is not hooked into Options here, so the result is not handled.

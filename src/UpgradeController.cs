@@ -220,6 +220,7 @@ public class UpgradeController : MonoBehaviour
 
         storedHF3000Label.text = storedHF3000.ToString();
         storedFinalFlightLabel.text = storedFinalFlight.ToString();
+        storedPolymorphPotionLabel.text = storedPolymorphPotion.ToString();
 
         // Check current weapon's level
         GameMaster.Instance.playerBulletLevel = PlayerPrefs.GetInt(Constants.singleShotName, 0);

@@ -130,8 +130,6 @@ public static class Scenes
 		var audio = gc.audioManager = gc.gameObject.AddComponent<AudioManager>();
 		foreach (var f in typeof(AudioManager).GetFields())
 			f.SetValue(audio, f.FieldType == typeof(AudioClip) ? new AudioClip { name = f.Name } : (object)new[] { new AudioClip { name = "BGM" } });
-		gc.BGM = Obj("BGM");
-		gc.BGM.AddComponent<AudioSource>();
 		var background = gc.backgroundFlow = With<BackgroundFlow>("Background");
 		background.backgrounds = new[] { Obj("Background1", background.gameObject), Obj("Background2", background.gameObject, true, 0, 14.19f) };
 		foreach (var b in background.backgrounds)
@@ -213,7 +211,9 @@ public static class Scenes
 
 		// The user interface.
 		var bc = With<ButtonsController>("ButtonsController");
-		bc.gameObject.AddComponent<AudioSource>();
+		// The buttons' AudioSource is the background music's.
+		gc.BGM = bc.gameObject;
+		gc.BGM.AddComponent<AudioSource>();
 		bc.gameController = gc;
 		bc.player = player;
 		bc.playerVisibleObject = pgo;
@@ -367,6 +367,7 @@ public static class Scenes
 		uc.storedHF1500Label = Stored(2, "StoredHF1500Label");
 		uc.storedHF3000Label = Stored(3, "StoredHF3000Label");
 		uc.storedFinalFlightLabel = Stored(4, "StoredFinalFlightLabel");
+		uc.storedPolymorphPotionLabel = Label("StoredPolymorphPotionLabel", menu);
 		uc.weaponLevelLabel = With<UILabel>("WeaponLevelLabel", menu);
 		uc.weaponSprite = With<tk2dSprite>("WeaponSprite", menu);
 		With<MainMenu>("MainMenu", uc.gameObject).angelBlessMarkers = Markers("AngelBless", menu, 7);

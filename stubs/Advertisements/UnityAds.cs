@@ -18,6 +18,7 @@ namespace UnityEngine.Advertisements
 		public static bool isShowing { get; private set; }
 		public static void Initialize(string gameId, bool testMode) { isInitialized = true; }
 		public static bool IsReady() => isInitialized;
+		public static bool IsReady(string placementId) => isInitialized;
 		public static void Show() { Show(null, null); }
 		public static void Show(string zoneId, ShowOptions options)
 		{

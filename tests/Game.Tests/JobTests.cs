@@ -214,9 +214,10 @@ public class JobTests : GameTest
 		var countdown = UnityEngine.Object.FindObjectOfType<GameController>().finalFlightCountdown;
 		Wait(0.5f);
 		Assert.InRange(countdown.Value, 0.01f, 0.99f);
-		Wait(5);
+		Fly(5);
 		Assert.False(Active("FinalFlightCountdown"));
 		Assert.Equal(0, PlayerPrefs.GetInt("StoredFinalFlight"));
+		Assert.True(Active("GamePlayUI") && !Craft.IsDead, "the run goes on after the final flight");
 	}
 
 	/// <summary>Stands still until a meteor hits, refuses the ad continue and waits for the result screen.</summary>
@@ -298,6 +299,15 @@ public class JobTests : GameTest
 		Assert.False(GameMaster.Instance.isMusicOn);
 		Assert.False(GameMaster.Instance.isSoundOn);
 		Assert.False(Engine.Find("MusicToggle").GetComponent<tk2dUIToggleButton>().IsOn);
+		AudioSource music = Engine.Find("ButtonsController").GetComponent<AudioSource>();
+		Tap("ButtonsController", "ShowOption");
+		Tap("ButtonsController", "MusicToggleClick", "MusicToggle");
+		Tap("ButtonsController", "SoundToggleClick", "SoundToggle");
+		Assert.True(music.enabled && music.isPlaying, "the sound toggle leaves the music playing");
+		Tap("ButtonsController", "SoundToggleClick", "SoundToggle");
+		Tap("ButtonsController", "BackButton");
+		StartGame();
+		Assert.True(Engine.Find("ButtonsController").GetComponent<AudioSource>().enabled, "the music source follows the music toggle");
 	}
 
 	[Fact]
