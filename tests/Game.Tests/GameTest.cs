@@ -73,6 +73,14 @@ public abstract class GameTest
 			Wait(1 / 60f);
 	}
 
+	/// <summary>Stands still until a meteor hits, refuses the ad continue and waits for the result screen.</summary>
+	protected static void Die()
+	{
+		WaitUntilDead();
+		Tap("ContinueAdWindow", "Refuse");
+		Wait(1);
+	}
+
 	static bool Near(Vector3 threat, Vector3 craft) => Mathf.Abs(threat.x - craft.x) < 1f && threat.y > craft.y - 0.5f;
 
 	/// <summary>Puts one of GameController.items (a coin, gem or pickup) into the run at a point.</summary>

@@ -220,14 +220,6 @@ public class JobTests : GameTest
 		Assert.True(Active("GamePlayUI") && !Craft.IsDead, "the run goes on after the final flight");
 	}
 
-	/// <summary>Stands still until a meteor hits, refuses the ad continue and waits for the result screen.</summary>
-	static void Die()
-	{
-		WaitUntilDead();
-		Tap("ContinueAdWindow", "Refuse");
-		Wait(1);
-	}
-
 	[Fact]
 	public void Results()
 	{

@@ -322,9 +322,7 @@ public class RuleTests : GameTest
 		Fly(2f);
 		Assert.Equal(5, PlayerPrefs.GetInt("AngelBless"));
 		GameMaster.Instance.coinEarned = 29;
-		WaitUntilDead();
-		Tap("ContinueAdWindow", "Refuse");
-		Wait(1);
+		Die();
 		Tap("ButtonsController", "ReadyFromResult");
 		Assert.Equal(0, PlayerPrefs.GetInt("AngelBless"));
 		Assert.False(Active("AngelBless5"));
