@@ -39,13 +39,13 @@ public class Bullet : MonoBehaviour {
 		// 10 up, so they fan out from Middle.
 		switch (bulletType) {
 			case BulletType.Left:
-				transform.position = Vector3.MoveTowards (transform.position, new Vector3 (transform.position.x -2, transform.position.y + 10, 0), 10 * Time.deltaTime);
+				transform.position = Vector3.MoveTowards (transform.position, new Vector3 (transform.position.x -2, transform.position.y + 10, 0), GameMaster.BULLET_SPEED * Time.deltaTime);
 				break;
 			case BulletType.Middle:
-				transform.position = Vector3.MoveTowards (transform.position, new Vector3 (transform.position.x, transform.position.y + 10, 0), 10 * Time.deltaTime);
+				transform.position = Vector3.MoveTowards (transform.position, new Vector3 (transform.position.x, transform.position.y + 10, 0), GameMaster.BULLET_SPEED * Time.deltaTime);
 				break;
 			case BulletType.Right:
-				transform.position = Vector3.MoveTowards (transform.position, new Vector3 (transform.position.x + 2, transform.position.y + 10, 0), 10 * Time.deltaTime);
+				transform.position = Vector3.MoveTowards (transform.position, new Vector3 (transform.position.x + 2, transform.position.y + 10, 0), GameMaster.BULLET_SPEED * Time.deltaTime);
 				break;
 		}
 	}

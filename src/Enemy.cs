@@ -60,17 +60,17 @@ public class Enemy : MonoBehaviour
 
     void SpawnCoin(Vector3 position)
     {
-        // Blessing 5 doubles the chance for a coin from items 1 to 3, blessing 6 doubles the
+        // Blessing 5 doubles the chance for a gem from items 1 to 3, blessing 6 doubles the
         // chance for an item from index 5 up.
-        int chanceHundredPoint = PlayerPrefs.GetInt("AngelBless", 0) == 5 ? 30 : 15;
-        int chanceTwentyPoint = PlayerPrefs.GetInt("AngelBless", 0) == 6 ? 16 : 8;
+        int gemChance = PlayerPrefs.GetInt("AngelBless", 0) == 5 ? GameMaster.PERCENT_DROP_GEM_AFTER_BLESS : GameMaster.PERCENT_DROP_GEM;
+        int itemChance = PlayerPrefs.GetInt("AngelBless", 0) == 6 ? GameMaster.PERCENT_DROP_ITEM_AFTER_BLESS : GameMaster.PERCENT_DROP_ITEM;
 
         int randChance = Random.Range(0, 100);
         // The <= makes each chance one point higher than its number: 15 gives 16 in 100. Without a
         // hit, items[0] is spawned.
-        int value = randChance <= chanceHundredPoint ? Random.Range(1, 4) : 0;
+        int value = randChance <= gemChance ? Random.Range(1, 4) : 0;
         randChance = Random.Range(0, 100);
-        if (randChance <= chanceTwentyPoint)
+        if (randChance <= itemChance)
         {
             // The second roll overrides the first; items needs more than 5 entries or Random.Range
             // returns 5 and indexes past a short array.

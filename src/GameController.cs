@@ -142,7 +142,7 @@ public class GameController : MonoBehaviour {
     	    	}
 
     	    	//count boss value
-    	    	var per = countToBossValue/300;
+    	    	var per = countToBossValue/GameMaster.METERS_BETWEEN_BOSS;
     	    	// countToBossValue is only reset when the boss spawns or dies, so per stays at or
     	    	// above 1 until then.
     	    	if(per >= 1) //equal 300
@@ -421,8 +421,8 @@ public class GameController : MonoBehaviour {
 
             		//spawn meteor
             		int mRate = Random.Range(0, 100);
-            		// mRate is 0 to 99, so this branch is never taken.
-            		if(mRate < 0 && !player.isHyperFlying){
+            		// mRate is 0 to 99 and MULTIPLE_METEOR_RATE is 0, so this branch is never taken.
+            		if(mRate < GameMaster.MULTIPLE_METEOR_RATE && !player.isHyperFlying){
             			StartCoroutine(IE_MultipleMeteor());
             			yield break;
             		}
@@ -434,9 +434,9 @@ public class GameController : MonoBehaviour {
 
 			    	//spawn single meteor auto follow player
 			    	int rate = Random.Range(0, 100);
-            		// rate is never above 100, so a chasing meteor spawns whenever none exists and
-            		// the player is not in hyper flight.
-            		if(rate <= 100 && FindObjectOfType<Meteor>() == null && !player.isHyperFlying){
+            		// rate is never above SINGLE_METEOR_RATE, so a chasing meteor spawns whenever none
+            		// exists and the player is not in hyper flight.
+            		if(rate <= GameMaster.SINGLE_METEOR_RATE && FindObjectOfType<Meteor>() == null && !player.isHyperFlying){
 			    		GameObject newMeteor = Instantiate(meteor) as GameObject;
 						newMeteor.SetActive(true);
 						newMeteor.transform.position = new Vector3(player.transform.position.x, 0, 0);

@@ -313,7 +313,7 @@ public class Player : MonoBehaviour {
 			GameObject go = Object.Instantiate(powerShotBullet) as GameObject;
 			go.GetComponent<Bullet>().bulletType = Bullet.BulletType.Middle;
 			go.transform.position = gunSpot.transform.position;
-			yield return new WaitForSeconds (0.05f);
+			yield return new WaitForSeconds (GameMaster.DELAY_SPAWN_BULLET);
 		}
     }
 	
@@ -340,7 +340,7 @@ public class Player : MonoBehaviour {
 				go.GetComponent<Bullet>().bulletType = Bullet.BulletType.Middle;
 				go.transform.position = gunSpot.transform.position;
 			}
-			yield return new WaitForSeconds (0.05f);
+			yield return new WaitForSeconds (GameMaster.DELAY_SPAWN_BULLET);
 		}
 	}
 	
@@ -385,7 +385,7 @@ public class Player : MonoBehaviour {
 				}
 			}
 			
-			yield return new WaitForSeconds (0.05f);
+			yield return new WaitForSeconds (GameMaster.DELAY_SPAWN_BULLET);
 		}
 	}
 	
