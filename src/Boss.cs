@@ -48,7 +48,7 @@ public class Boss : MonoBehaviour {
             bulletBufferList.Add(CreateBulletBuffer());
 
         // One meteor is made up front and kept hidden until the first attack round.
-        meteorObj = Instantiate(gameController.meteor) as GameObject;
+        meteorObj = Instantiate(gameController.meteor);
         meteorObj.SetActive(false);
     }
     void OnDestroy()
@@ -86,7 +86,7 @@ public class Boss : MonoBehaviour {
     {
         BulletBuffer buffer = new BulletBuffer();
         buffer.isUse = false;
-        buffer.obj = Instantiate(bossBullet) as GameObject;
+        buffer.obj = Instantiate(bossBullet);
         buffer.bullet = buffer.obj.GetComponent<BossBullet>();
         buffer.bullet.Parent = this;
         buffer.obj.transform.position = Vector3.zero;
@@ -314,7 +314,7 @@ public class Boss : MonoBehaviour {
                 p = Random.Range(1, 4);
             }
 
-            GameObject go = Instantiate(gameController.items[p]) as GameObject;
+            GameObject go = Instantiate(gameController.items[p]);
             go.transform.position = position;
             go.GetComponent<Coin>().coinFromBoss = true;
         }

@@ -25,7 +25,7 @@ public class BossShieldLine : MonoBehaviour {
 		int max = hatchlingPositions.Length;
 
 		for( i = 0; i < max; i ++){
-			GameObject t = (GameObject)Instantiate(bossHatchling);
+			GameObject t = Instantiate(bossHatchling);
 			t.transform.position = spawnPosition.transform.position;
 			// Each move takes 0.18s but the next spawn follows 0.08s later, so up to three
 			// hatchlings are in flight at once.

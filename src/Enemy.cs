@@ -76,8 +76,8 @@ public class Enemy : MonoBehaviour
             // returns 5 and indexes past a short array.
             value = Random.Range(5, gameController.items.Length);
         }
-        GameObject ito = (GameObject)Instantiate(gameController.items[value]);
-        ito.transform.position = position;
+        GameObject item = Instantiate(gameController.items[value]);
+        item.transform.position = position;
     }
 
     public void ApplyDamage(float damage)

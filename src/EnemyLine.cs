@@ -20,7 +20,7 @@ public class EnemyLine : MonoBehaviour {
 			GameObject picked = PickEnemy(enemies);
 			if (picked == null)
 				continue;
-			GameObject enemy = Instantiate(picked) as GameObject;
+			GameObject enemy = Instantiate(picked);
 			enemy.transform.parent = slots[i];
 			enemy.transform.localPosition = Vector3.zero;
 			lineEnemies.Add(enemy);

@@ -398,7 +398,7 @@ public class GameController : MonoBehaviour {
     		// again.
     		while(i < 7)
     		{
-    			GameObject newMeteor = Instantiate(meteor) as GameObject;
+    			GameObject newMeteor = Instantiate(meteor);
     			newMeteor.SetActive(true);
     			newMeteor.transform.position = new Vector3(Random.Range(-2.3f, 2.3f), 0, 0);
     			yield return new WaitForSeconds(0.2f);
@@ -428,7 +428,7 @@ public class GameController : MonoBehaviour {
             		}
 
             		//spawn enemyline
-            		GameObject newEnemyLine = Instantiate(enemyLine) as GameObject;
+            		GameObject newEnemyLine = Instantiate(enemyLine);
 			    	newEnemyLine.SetActive(true);
 			    	newEnemyLine.transform.position = spawnEnemyPosition.position;
 
@@ -437,7 +437,7 @@ public class GameController : MonoBehaviour {
             		// rate is never above SINGLE_METEOR_RATE, so a chasing meteor spawns whenever none
             		// exists and the player is not in hyper flight.
             		if(rate <= GameMaster.SINGLE_METEOR_RATE && FindObjectOfType<Meteor>() == null && !player.isHyperFlying){
-			    		GameObject newMeteor = Instantiate(meteor) as GameObject;
+			    		GameObject newMeteor = Instantiate(meteor);
 						newMeteor.SetActive(true);
 						newMeteor.transform.position = new Vector3(player.transform.position.x, 0, 0);
 						newMeteor.GetComponent<Meteor>().canChasePlayer = true;

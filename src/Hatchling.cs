@@ -15,7 +15,7 @@ public class Hatchling : MonoBehaviour {
 	IEnumerator IE_SpawnOneLineBullet()
 	{
         while(!GameMaster.Instance.endGame && GameMaster.Instance.start) {
-            GameObject newBullet = Instantiate(bullets[0]) as GameObject;
+            GameObject newBullet = Instantiate(bullets[0]);
             newBullet.GetComponent<Bullet>().bulletType = Bullet.BulletType.Middle;
             newBullet.GetComponent<Bullet>().ignoreXML = true;
             if (this.name == "HatchlingLeft")

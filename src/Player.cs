@@ -310,7 +310,7 @@ public class Player : MonoBehaviour {
         // Each fire loop ends on its own when the game ends or is no longer started; it fires one
         // volley every 0.05 s.
         while (!GameMaster.Instance.endGame && GameMaster.Instance.start) {
-			GameObject go = Object.Instantiate(powerShotBullet) as GameObject;
+			GameObject go = Object.Instantiate(powerShotBullet);
 			go.GetComponent<Bullet>().bulletType = Bullet.BulletType.Middle;
 			go.transform.position = gunSpot.transform.position;
 			yield return new WaitForSeconds (GameMaster.DELAY_SPAWN_BULLET);
@@ -330,13 +330,13 @@ public class Player : MonoBehaviour {
 			// If Dual Shot
 			if (GameMaster.Instance.isDualShot) {
 				for (int i = 0 ; i < 2 ; i++){
-					GameObject go = Object.Instantiate(bullets[blevel]) as GameObject;
+					GameObject go = Object.Instantiate(bullets[blevel]);
 					go.GetComponent<Bullet>().bulletType = Bullet.BulletType.Middle;
 					// Dual shot fires two bullets 0.25 units either side of the gun spot.
 					go.transform.position = new Vector3(gunSpot.transform.position.x + (0.25f)*(i==0? -1: 1), gunSpot.transform.position.y, gunSpot.transform.position.z);
 				}
 			} else {	// Not Dual Shot
-				GameObject go = Object.Instantiate(bullets[blevel]) as GameObject;
+				GameObject go = Object.Instantiate(bullets[blevel]);
 				go.GetComponent<Bullet>().bulletType = Bullet.BulletType.Middle;
 				go.transform.position = gunSpot.transform.position;
 			}
@@ -362,7 +362,7 @@ public class Player : MonoBehaviour {
 					// Indexes 0 and 3 are the middle shots of the left and right sets; the other
 					// four are side shots.
 					int level = (i==0 || i==3)? blevel: slevel;
-					GameObject go = Object.Instantiate(bullets[level]) as GameObject;
+					GameObject go = Object.Instantiate(bullets[level]);
 					switch (i % 3) {
 						case 0: go.GetComponent<Bullet>().bulletType = Bullet.BulletType.Middle; break;
 						case 1: go.GetComponent<Bullet>().bulletType = Bullet.BulletType.Left; break;
@@ -375,7 +375,7 @@ public class Player : MonoBehaviour {
 			} else {	// Not dual shot
 				for (int i = 0 ; i < 3 ; i++) {
 					int level = (i==0)? blevel: slevel;
-					GameObject go = Object.Instantiate(bullets[level]) as GameObject;
+					GameObject go = Object.Instantiate(bullets[level]);
 					switch (i) {
 						case 0: go.GetComponent<Bullet>().bulletType = Bullet.BulletType.Middle; break;
 						case 1: go.GetComponent<Bullet>().bulletType = Bullet.BulletType.Left; break;
@@ -513,11 +513,10 @@ public class Player : MonoBehaviour {
 			var gpUI = GameObject.FindObjectOfType<GamePlayUI>();
 			gpUI.finalFlightCount.text = storedFinalFlight.ToString();
 
-			GamePlayUI ui = this.gamePlayUI.GetComponent<GamePlayUI>();
-			ui.DontUse = false;
+			this.gamePlayUI.DontUse = false;
 			// Waits for the player either to refuse or to start Final Flight, which sets
 			// isFinalFly from outside this class.
-			yield return new WaitWhile(() => !ui.DontUse && !this.isFinalFly);
+			yield return new WaitWhile(() => !this.gamePlayUI.DontUse && !this.isFinalFly);
 				
 			for (int i = 0 ; i < this.bgColliders.Length ; i++) {
 				this.bgColliders[i].enabled = true;
@@ -554,7 +553,7 @@ public class Player : MonoBehaviour {
 		GameMaster.Instance.endGame = true;
 		GameMaster.Instance.start = false;
 		
-		GameObject deathEffect = Object.Instantiate(this.dieHearts) as GameObject;
+		GameObject deathEffect = Object.Instantiate(this.dieHearts);
 		deathEffect.transform.position = this.transform.position;
 		deathEffect.AddComponent<ParticleManager>();
 		this.gameController.showDeathAnimation();

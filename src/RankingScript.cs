@@ -99,7 +99,7 @@ public class RankingScript : MonoBehaviour
             if (!PlayerPrefs.HasKey("Rank" + i))
                 break;
             if (i != 0) {
-                var p = Instantiate(_rankPane) as RankPane;
+                var p = Instantiate(_rankPane);
                 p.transform.parent = rank1.transform.parent;
                 // Each later row is placed 0.7 units below the previous one, starting from the
                 // first row's position.
@@ -137,7 +137,7 @@ public class RankingScript : MonoBehaviour
         GameObject startPointForNextItem = null;
         int i = 0;
         foreach (var score in listScore) {
-            GameObject newItemGO = Instantiate(fbRankItemPrefab) as GameObject;
+            GameObject newItemGO = Instantiate(fbRankItemPrefab);
             FacebookRankItem newItemController = newItemGO.GetComponent<FacebookRankItem>();
 
             newItemGO.transform.parent = FBScrollView.contentContainer.transform;

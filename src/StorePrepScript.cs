@@ -75,8 +75,7 @@ public class StorePrepScript : MonoBehaviour
 		if (prod == null) {
 			return string.Empty;
 		}
-		string price = prod.price;
-		return price;
+		return prod.price;
 	}
 
 	void OnDestroy ()

@@ -5,7 +5,7 @@ public class SwipeBullet : MonoBehaviour {
 	public Player player;
 
 	private Vector3 startPosition;
-	private Vector4 endPosition;
+	private Vector3 endPosition;
 
 	/// <summary>
 	/// Subscribed on enable and removed on both disable and destroy, so EasyTouch never calls into

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's value types (Vector2/3/4, Mathf, Random, Color, Rect): the members the
+// Stand-in for UnityEngine's value types (Vector2/3, Mathf, Random, Color, Rect): the members the
 // game calls, with Unity's arithmetic.
 using System;
 
@@ -41,13 +41,6 @@ namespace UnityEngine
 		public static Vector2 one => new Vector2(1, 1);
 		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-	}
-
-	public struct Vector4
-	{
-		public float x, y, z, w;
-		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-		public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0);
 	}
 
 	public struct Rect
