@@ -18,11 +18,11 @@ public class AtkItem : MonoBehaviour
     {
         for (int count = GameMaster.gameConfig.WeaponStatsNum, j = 0; j < count; j++)
         {
-            WeaponStats _w = GameMaster.gameConfig.WeaponStats[j];
-            if (_w.Name == name)
+            WeaponStats weapon = GameMaster.gameConfig.WeaponStats[j];
+            if (weapon.Name == name)
             {
-                basePrice = _w.BasePrice;
-                priceModifier = _w.PriceMod;
+                basePrice = weapon.BasePrice;
+                priceModifier = weapon.PriceMod;
             }
         }
         for (int i = 0; i < skillOn.Length; i++)
@@ -30,15 +30,15 @@ public class AtkItem : MonoBehaviour
             skillOn[i].SetActive(false);
         }
         // The saved level lights that many skillOn markers, so it must not exceed skillOn.Length.
-        int temp = PlayerPrefs.GetInt(namePlayerPref, 0);
-        for (int i = 0; i < temp; i++)
+        int level = PlayerPrefs.GetInt(namePlayerPref, 0);
+        for (int i = 0; i < level; i++)
         {
             skillOn[i].SetActive(true);
         }
         // The price grows by a fixed factor per level and is then truncated, e.g. 3000 * 1.5^2 =
         // 6750 at level 2.
-        realPrice = basePrice*Mathf.Pow(priceModifier, temp);
+        realPrice = basePrice*Mathf.Pow(priceModifier, level);
         realPrice = (int) realPrice;
-        priceLabel.text = temp <= 4 ? realPrice.ToString() : "MAX";
+        priceLabel.text = level <= 4 ? realPrice.ToString() : "MAX";
     }
 }

@@ -57,13 +57,13 @@ public class AtkPanel : MonoBehaviour
 
     public void SkillItemOnclick(GameObject item)
     {
-        AtkItem atkTemp = item.GetComponent<AtkItem>();
-        int temp1 = PlayerPrefs.GetInt(atkTemp.namePlayerPref, 0);
+        AtkItem atkItem = item.GetComponent<AtkItem>();
+        int level = PlayerPrefs.GetInt(atkItem.namePlayerPref, 0);
         // Past level 4 the item shows MAX. Only the three named weapons stop here at that level;
         // other items still open the panel.
-        if (temp1 > 4)
+        if (level > 4)
         {
-            if (atkTemp.name == "SingleShotNew" || atkTemp.name == "TripleShotNew" || atkTemp.name == "LaserNew")
+            if (atkItem.name == "SingleShotNew" || atkItem.name == "TripleShotNew" || atkItem.name == "LaserNew")
             {
                 StartCoroutine(ShowLimitReachedPanel());
                 return;
@@ -71,28 +71,28 @@ public class AtkPanel : MonoBehaviour
         }
         upgradeSkillPanel.SetActive(true);
         currentGold.text = GameMaster.Instance.moneyStored.ToString();
-        string temp;
-        switch (atkTemp.name)
+        string weaponName;
+        switch (atkItem.name)
         {
             case "SingleShotNew":
-                temp = "Single Ace";
+                weaponName = "Single Ace";
                 break;
             case "TripleShotNew":
-                temp = "Triple Ace";
+                weaponName = "Triple Ace";
                 break;
             case "LaserNew":
-                temp = "Moon Ray";
+                weaponName = "Moon Ray";
                 break;
             default:
-                temp = null;
+                weaponName = null;
                 break;
         }
-        name.text = LocalizeText.Localize(temp);
-        content.text = LocalizeText.Localize(atkTemp.description);
+        name.text = LocalizeText.Localize(weaponName);
+        content.text = LocalizeText.Localize(atkItem.description);
         SingleShotBullet.SetActive(false);
         TripleShotBullet.SetActive(false);
         LaserBullet.SetActive(false);
-        switch (atkTemp.name)
+        switch (atkItem.name)
         {
             case "SingleShotNew":
                 SingleShotBullet.SetActive(true);
@@ -105,9 +105,9 @@ public class AtkPanel : MonoBehaviour
                 break;
         }
         // YES later parses this label as the price, so it must hold a plain integer.
-        price.text = atkTemp.realPrice.ToString();
+        price.text = atkItem.realPrice.ToString();
         // Remembered for YES, which raises the level stored under this key.
-        playerPrefName = atkTemp.namePlayerPref;
+        playerPrefName = atkItem.namePlayerPref;
     }
 
     public void CloseUpgradeSkillPanel()
@@ -126,9 +126,9 @@ public class AtkPanel : MonoBehaviour
             StartCoroutine(ShowNoMoneyPanel());
             return;
         }
-        int temp = PlayerPrefs.GetInt(playerPrefName, 0);
-        temp++;
-        PlayerPrefs.SetInt(playerPrefName, temp);
+        int level = PlayerPrefs.GetInt(playerPrefName, 0);
+        level++;
+        PlayerPrefs.SetInt(playerPrefName, level);
         GameMaster.Instance.moneyStored = PlayerPrefs.GetInt("MoneyStored", 0);
         if (GameMaster.Instance.moneyStored >= int.Parse(price.text))
         {

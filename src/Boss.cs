@@ -188,12 +188,12 @@ public class Boss : MonoBehaviour {
     {
         // The shown level is 10 per level plus the last digit of coinEarned, e.g. level 2 with 47
         // coins gives 27.
-        string lv = ((10 * GameMaster.Instance.level) + (GameMaster.Instance.coinEarned % 10)).ToString();
-        string nn = LocalizeText.Localize(name);
-        var frm = LocalizeText.Localize("BossApproachID");
+        string level = ((10 * GameMaster.Instance.level) + (GameMaster.Instance.coinEarned % 10)).ToString();
+        string bossName = LocalizeText.Localize(name);
+        var format = LocalizeText.Localize("BossApproachID");
         gamePlayUI.ShowBossWarning(
-            lv,
-            string.Format(frm, lv, nn)
+            level,
+            string.Format(format, level, bossName)
             );
         yield return new WaitForSeconds(2);
         gamePlayUI.bossWarning.SetActive(false);
@@ -214,13 +214,13 @@ public class Boss : MonoBehaviour {
 
     IEnumerator ShootPlayer()
     {
-        int dem = 0;
+        int rounds = 0;
         bool meteor = true;
         if (bodyAnim == null)
         {
-            BossAnimScript asc = gameObject.GetComponentInChildren<BossAnimScript>();
-            if (asc != null)
-                bodyAnim = asc.gameObject.GetComponent<Animator>();
+            BossAnimScript animScript = gameObject.GetComponentInChildren<BossAnimScript>();
+            if (animScript != null)
+                bodyAnim = animScript.gameObject.GetComponent<Animator>();
         }
         // Without an animator on a child BossAnimScript, the boss never attacks.
         if (bodyAnim == null)
@@ -254,8 +254,8 @@ public class Boss : MonoBehaviour {
                 yield return StartCoroutine(homingShot());
             }
             yield return new WaitForSeconds(1f);
-            if (dem < 1)
-                dem++;
+            if (rounds < 1)
+                rounds++;
 
             yield return new WaitForSeconds(1f);
             
@@ -305,16 +305,16 @@ public class Boss : MonoBehaviour {
     {
         for (int i = 0; i < 50; i++)
         {
-            int ran = Random.Range(0, 100);
-            int p = 0;
+            int roll = Random.Range(0, 100);
+            int index = 0;
             // Values 0 to 13 are 14 of 100, so about 14% of the 50 drops are items 1 to 3 and the
             // rest are items[0]; items needs at least four entries.
-            if (ran <= 13)
+            if (roll <= 13)
             {
-                p = Random.Range(1, 4);
+                index = Random.Range(1, 4);
             }
 
-            GameObject go = Instantiate(gameController.items[p]);
+            GameObject go = Instantiate(gameController.items[index]);
             go.transform.position = position;
             go.GetComponent<Coin>().coinFromBoss = true;
         }

@@ -91,11 +91,11 @@ public class ButtonsController : MonoBehaviour {
 	/// </summary>
 	public class LanguageData {
 		public int activeIndex;
-		public GameObject[] languageData;
+		public GameObject[] buttons;
 
-		public LanguageData(int ai, GameObject[] list) {
-			activeIndex = ai;
-			languageData = list;
+		public LanguageData(int activeIndex, GameObject[] buttons) {
+			this.activeIndex = activeIndex;
+			this.buttons = buttons;
 		}
 	}
 
@@ -159,12 +159,12 @@ public class ButtonsController : MonoBehaviour {
 
 		// Hides every button in the chosen set, then shows only activeIndex, so exactly one
 		// tutorial button is visible.
-		for (int i = 0; i < dataToUse.languageData.Length; i++) {
-			dataToUse.languageData[i].SetActive(false);
+		for (int i = 0; i < dataToUse.buttons.Length; i++) {
+			dataToUse.buttons[i].SetActive(false);
 		}
 
 		// activeIndex must be below the array length, or this throws.
-		dataToUse.languageData[dataToUse.activeIndex].SetActive(true);
+		dataToUse.buttons[dataToUse.activeIndex].SetActive(true);
 	}
 
 	/// <summary>
@@ -629,13 +629,13 @@ public class ButtonsController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// b2 is the toggle just clicked and b1 its twin on the other screen; both end up with the same
-	/// state and the value is saved as "True" or "False".
+	/// clicked is the toggle just clicked and twin its twin on the other screen; both end up with
+	/// the same state and the value is saved as "True" or "False".
 	/// </summary>
-	private void MusicToggleCore(ref bool isOn, tk2dUIToggleButton b1, tk2dUIToggleButton b2, string str, bool isMusic) {
-		isOn = b2.IsOn;
-		b1.IsOn = b2.IsOn;
-		PlayerPrefs.SetString(str,isOn.ToString());
+	private void MusicToggleCore(ref bool isOn, tk2dUIToggleButton twin, tk2dUIToggleButton clicked, string key, bool isMusic) {
+		isOn = clicked.IsOn;
+		twin.IsOn = clicked.IsOn;
+		PlayerPrefs.SetString(key,isOn.ToString());
 		audioSource.enabled = GameMaster.Instance.isMusicOn;
 
 		// Music starts playing when turned on; the sound toggle leaves the music source as it is.

@@ -29,17 +29,17 @@ public class BuyCoins : MonoBehaviour
 		coinConfirmPanel.SetActive(false);
 	}
 	
-	class CoinInfomation
+	class CoinInformation
 	{
 		public string text = string.Empty;
 		public int productNum = -1;
 		public int spriteNum = -1;
 		
-		public void Initialize(string t, int pn, int sn)
+		public void Initialize(string text, int productNum, int spriteNum)
 		{
-			text = t;
-			productNum = pn;
-			spriteNum = sn;
+			this.text = text;
+			this.productNum = productNum;
+			this.spriteNum = spriteNum;
 		}
 	}
 	
@@ -52,32 +52,32 @@ public class BuyCoins : MonoBehaviour
 		selectedItem = clickedObject.GetComponent<CoinItem>();
 		currentObject = clickedObject;
 		
-		CoinInfomation infomation = new CoinInfomation();
+		CoinInformation information = new CoinInformation();
 		
 		// The product number picks the store price and the sprite number picks the icon; the two
 		// are separate orders, so "25000Coins" is product 1 but sprite 0.
 		switch(selectedItem.name)
 		{
 		case "12000Coins":
-			infomation.Initialize("Coins", 0, 1);
+			information.Initialize("Coins", 0, 1);
 			break;
 		case "25000Coins":
-			infomation.Initialize("More Coins", 1, 0);
+			information.Initialize("More Coins", 1, 0);
 			break;
 		case "60000Coins":
-			infomation.Initialize("Tons of Coins", 2, 4);
+			information.Initialize("Tons of Coins", 2, 4);
 			break;
 		case "150000Coins":
-			infomation.Initialize("Bag of Coins", 3, 2);
+			information.Initialize("Bag of Coins", 3, 2);
 			break;
 		case "400000Coins":
-			infomation.Initialize("Chest of Coins",4,3);
+			information.Initialize("Chest of Coins",4,3);
 			break;
 		}
 		coinConfirmPanel.SetActive(true);
-		selectedItemName.text = infomation.text;
-		selectedItemPrice.text = StorePrepScript.getPriceForProductNum(infomation.productNum);
-		icon.SetSprite(infomation.spriteNum);
+		selectedItemName.text = information.text;
+		selectedItemPrice.text = StorePrepScript.getPriceForProductNum(information.productNum);
+		icon.SetSprite(information.spriteNum);
 	}
 	
 	/// <summary>
@@ -85,7 +85,7 @@ public class BuyCoins : MonoBehaviour
 	/// </summary>
 	public void GoToBuyCoins()
 	{
-		CoinPanel tempCoinPanel = coinConfirmPanel.GetComponent<CoinPanel>();
-		tempCoinPanel.CoinItemOnclick(currentObject);
+		CoinPanel coinPanel = coinConfirmPanel.GetComponent<CoinPanel>();
+		coinPanel.CoinItemOnclick(currentObject);
 	}
 }

@@ -12,9 +12,9 @@ public class GameSetup : MonoBehaviour {
 	
 	void Awake () {
 		ReadingGameConfig();
-		int num = GameMaster.gameConfig.WeaponStatsNum;
+		int weaponNum = GameMaster.gameConfig.WeaponStatsNum;
 		// Loops over WeaponStatsNum, not the array length, so a count above the array size throws.
-		for(int i=0; i < num; i++) {
+		for(int i=0; i < weaponNum; i++) {
 			WeaponStats w = GameMaster.gameConfig.WeaponStats[i];
 			// Names are matched exactly; any unknown name is skipped and leaves that stat at 0.
 			switch(w.Name) {
@@ -35,24 +35,24 @@ public class GameSetup : MonoBehaviour {
 			}
 		}
 
-		int num2 = GameMaster.gameConfig.ItemStatsNum;
-		for(int j=0; j < num2; j++) {
-			ItemStats i2 = GameMaster.gameConfig.ItemStats[j];
-			switch(i2.Name) {
+		int itemNum = GameMaster.gameConfig.ItemStatsNum;
+		for(int j=0; j < itemNum; j++) {
+			ItemStats item = GameMaster.gameConfig.ItemStats[j];
+			switch(item.Name) {
 			case "Power Shot":
-				this.SetItemStats(ref GameMaster.Instance.powerShotDurationMod, ref GameMaster.Instance.powerShotDurationBase, i2);
+				this.SetItemStats(ref GameMaster.Instance.powerShotDurationMod, ref GameMaster.Instance.powerShotDurationBase, item);
 				break;
 			case "Hyper Flight":
-				this.SetItemStats(ref GameMaster.Instance.hyperflightDurationMod, ref GameMaster.Instance.hyperflightDurationBase, i2);
+				this.SetItemStats(ref GameMaster.Instance.hyperflightDurationMod, ref GameMaster.Instance.hyperflightDurationBase, item);
 				break;
 			case "Magnet":
-				this.SetItemStats(ref GameMaster.Instance.magnetDurationMod, ref GameMaster.Instance.magnetDurationBase, i2);
+				this.SetItemStats(ref GameMaster.Instance.magnetDurationMod, ref GameMaster.Instance.magnetDurationBase, item);
 				break;
 			case "Dual Shot":
-				this.SetItemStats(ref GameMaster.Instance.dualshotDurationMod, ref GameMaster.Instance.dualshotDurationBase, i2);
+				this.SetItemStats(ref GameMaster.Instance.dualshotDurationMod, ref GameMaster.Instance.dualshotDurationBase, item);
 				break;
 			case "Final Flight":
-				this.SetItemStats(ref GameMaster.Instance.finalFlightDurationMod, ref GameMaster.Instance.finalFlightDurationBase, i2);
+				this.SetItemStats(ref GameMaster.Instance.finalFlightDurationMod, ref GameMaster.Instance.finalFlightDurationBase, item);
 				break;
 			default:
 				break;

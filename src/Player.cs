@@ -501,8 +501,8 @@ public class Player : MonoBehaviour {
 			this.isFinalFly = false;
 			
 			Time.timeScale = 0;
-			int skilLevel = PlayerPrefs.GetInt("HyperFlightLevel", 0);
-			GameMaster.Instance.finalFlightDuration = GameMaster.Instance.finalFlightDurationBase + skilLevel*GameMaster.Instance.finalFlightDurationMod;
+			int skillLevel = PlayerPrefs.GetInt("HyperFlightLevel", 0);
+			GameMaster.Instance.finalFlightDuration = GameMaster.Instance.finalFlightDurationBase + skillLevel*GameMaster.Instance.finalFlightDurationMod;
 			var storedItemPanelAtStart = this.gameController.StoredItemPanelAtStart.GetComponent<UseItemConfirmController>();
 			storedItemPanelAtStart.IsStart = false;
 			this.gameController.StoredItemPanelAtStart.SetActive(true);
@@ -565,14 +565,14 @@ public class Player : MonoBehaviour {
 	
 	IEnumerator IE_FinalFlightCountAnimation(){
 		var count = 0f;
-		var stt = Time.time;
+		var lastTime = Time.time;
 		// Real frame time is added only while not paused, so pauses do not use up the Final
 		// Flight.
 		while (count < GameMaster.Instance.finalFlightDuration) {
-			var dtime = Time.time - stt;
-			stt = Time.time;
+			var elapsed = Time.time - lastTime;
+			lastTime = Time.time;
 			if (!GameMaster.Instance.pause) {
-				count += dtime;
+				count += elapsed;
 			}
 
 			// The countdown bar goes from 1 down to 0 as count reaches finalFlightDuration.

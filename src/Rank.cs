@@ -5,9 +5,9 @@ public class Rank {
     public float point;
     public string dateTime = "dd/mm/yyyy";
 
-    public Rank(float _ra, string _dt) {
-        this.point = _ra;
-        this.dateTime = _dt;
+    public Rank(float point, string dateTime) {
+        this.point = point;
+        this.dateTime = dateTime;
     }
 
     public Rank() {

@@ -16,7 +16,7 @@ public class RankingScript : MonoBehaviour
     public RankPane rank1;
     public RankPane _rankPane;
 
-    List<GameObject> addedStuff = new List<GameObject>();
+    List<GameObject> addedRows = new List<GameObject>();
 
     public GameObject fbRankItemPrefab;
 
@@ -75,13 +75,13 @@ public class RankingScript : MonoBehaviour
     /// destroyed first.
     /// </summary>
     void OnEnable() {
-        for (int i = 0; i < addedStuff.Count; i++) {
-            if ( addedStuff[i] != null ) {
-                Destroy(addedStuff[i]);
+        for (int i = 0; i < addedRows.Count; i++) {
+            if ( addedRows[i] != null ) {
+                Destroy(addedRows[i]);
             }
         }
 
-        addedStuff.Clear();
+        addedRows.Clear();
 
         // Login events are subscribed only while enabled, paired with the removals in OnDisable.
         FacebookManager.sessionOpenedEvent += sessionOpenedEvent;
@@ -99,19 +99,19 @@ public class RankingScript : MonoBehaviour
             if (!PlayerPrefs.HasKey("Rank" + i))
                 break;
             if (i != 0) {
-                var p = Instantiate(_rankPane);
-                p.transform.parent = rank1.transform.parent;
+                var row = Instantiate(_rankPane);
+                row.transform.parent = rank1.transform.parent;
                 // Each later row is placed 0.7 units below the previous one, starting from the
                 // first row's position.
-                p.transform.position = new Vector3(rank1.transform.position.x, rank1.transform.position.y + i * -0.7f, rank1.transform.position.z);
-                p.transform.localScale = new Vector3(1, 1, 1);
-                p.name = "Rank No " + (i + 1);
-                p._dateTime.text = GameMaster.Instance.topRank[i].dateTime.ToString();
-                p._point.text = GameMaster.Instance.topRank[i].point.ToString("N0") + " pts";
-                p._rankNo.text = (i+1) + "";
-                p.gameObject.SetActive(true);
+                row.transform.position = new Vector3(rank1.transform.position.x, rank1.transform.position.y + i * -0.7f, rank1.transform.position.z);
+                row.transform.localScale = new Vector3(1, 1, 1);
+                row.name = "Rank No " + (i + 1);
+                row._dateTime.text = GameMaster.Instance.topRank[i].dateTime.ToString();
+                row._point.text = GameMaster.Instance.topRank[i].point.ToString("N0") + " pts";
+                row._rankNo.text = (i+1) + "";
+                row.gameObject.SetActive(true);
 
-                addedStuff.Add(p.gameObject);
+                addedRows.Add(row.gameObject);
             }
             else {
                 rank1._dateTime.text = GameMaster.Instance.topRank[i].dateTime.ToString();

@@ -129,9 +129,9 @@ public class SkillPanel : MonoBehaviour
 			StartCoroutine (ShowNoMoneyPanel ());
 		} else {
 			// The level is raised and saved before the balance is checked again below.
-			int i = PlayerPrefs.GetInt (playerPrefName, 0);
-			i++;
-			PlayerPrefs.SetInt (playerPrefName, i);
+			int level = PlayerPrefs.GetInt (playerPrefName, 0);
+			level++;
+			PlayerPrefs.SetInt (playerPrefName, level);
 			GameMaster.Instance.moneyStored = PlayerPrefs.GetInt ("MoneyStored", 0);
 			// A second check against freshly loaded coins; only it guards the deduction and sound.
 			if (GameMaster.Instance.moneyStored >= int.Parse (price.text)) {

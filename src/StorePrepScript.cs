@@ -34,7 +34,7 @@ public class StorePrepScript : MonoBehaviour
 		}
 		#pragma warning disable 168
 		// Labels update only when the query succeeds; on failure they keep their existing text.
-		GoogleIABManager.queryInventorySucceededEvent += (stuff, allProducts) => {
+		GoogleIABManager.queryInventorySucceededEvent += (purchases, allProducts) => {
 			Debug.Log ("received total products: " + allProducts.Count);
 			_products = allProducts;
 			
@@ -64,18 +64,18 @@ public class StorePrepScript : MonoBehaviour
 		if (i < 0 || i >= skus.Length)
 			return string.Empty;
 
-		GoogleSkuInfo prod = null;
+		GoogleSkuInfo product = null;
 		for (int j = 0; j < _products.Count; j++) {
 			if (_products [j].productId == skus [i]) {
-				prod = _products [j];
+				product = _products [j];
 				break;
 			}
 		}
 
-		if (prod == null) {
+		if (product == null) {
 			return string.Empty;
 		}
-		return prod.price;
+		return product.price;
 	}
 
 	void OnDestroy ()

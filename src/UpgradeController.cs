@@ -245,7 +245,7 @@ public class UpgradeController : MonoBehaviour
     /// </summary>
     public void UpgradeOnclick(GameObject clickedObject)
     {
-        Item tmpItem = selectedItem;
+        Item previousItem = selectedItem;
         selectedItem = clickedObject.GetComponent<Item>();
 
         // Hide unecessary labels
@@ -259,7 +259,7 @@ public class UpgradeController : MonoBehaviour
         // object.
         frameSelect.transform.parent = clickedObject.transform;
         frameSelect.transform.localPosition = Vector3.zero;
-        selectedItem = tmpItem;
+        selectedItem = previousItem;
     }
 
     /// <summary>
