@@ -7,7 +7,7 @@ public class AtkItem : MonoBehaviour
     public tk2dTextMesh priceLabel;
     public int basePrice = 3000;
     public float priceModifier = 1.5f;
-    public UnityEngine.GameObject[] skillOn;
+    public GameObject[] skillOn;
     public string description;
 
     /// <summary>

@@ -8,19 +8,19 @@ public class AtkPanel : MonoBehaviour
 {
     public UpgradeController upgradeController;
     public GameController gameController;
-    public UnityEngine.GameObject[] skillItems;
+    public GameObject[] skillItems;
     public tk2dTextMesh goldLabel;
-    public UnityEngine.GameObject upgradeSkillPanel;
+    public GameObject upgradeSkillPanel;
     public tk2dTextMesh name;
     public tk2dTextMesh content;
     public tk2dTextMesh currentGold;
-    public UnityEngine.GameObject SingleShotBullet;
-    public UnityEngine.GameObject TripleShotBullet;
-    public UnityEngine.GameObject LaserBullet;
+    public GameObject SingleShotBullet;
+    public GameObject TripleShotBullet;
+    public GameObject LaserBullet;
     public tk2dTextMesh price;
-    public UnityEngine.GameObject limitReachedPanel;
+    public GameObject limitReachedPanel;
     private string playerPrefName;
-    public UnityEngine.GameObject noMoneyPanel;
+    public GameObject noMoneyPanel;
 
     void OnEnable()
     {

@@ -9,16 +9,16 @@ public class AudioManager : MonoBehaviour
     public AudioClip getCoin;
     public AudioClip getGem;
     public AudioClip backgroundBGM;
-    public UnityEngine.AudioClip meteorShoot;
-    public UnityEngine.AudioClip meteorAppear;
-    public UnityEngine.AudioClip bossDead;
-    public UnityEngine.AudioClip bossAtkSingle;
-    public UnityEngine.AudioClip bossAtkTriple;
-    public UnityEngine.AudioClip HyperFlightSound;
-    public UnityEngine.AudioClip DualShotSound;
-    public UnityEngine.AudioClip MagnetSound;
-    public UnityEngine.AudioClip GameOverSound;
-    public UnityEngine.AudioClip EnemyDeadSound;
-    public UnityEngine.AudioClip purchaseUpgrade;
-    public UnityEngine.AudioClip[] BGMs;
+    public AudioClip meteorShoot;
+    public AudioClip meteorAppear;
+    public AudioClip bossDead;
+    public AudioClip bossAtkSingle;
+    public AudioClip bossAtkTriple;
+    public AudioClip HyperFlightSound;
+    public AudioClip DualShotSound;
+    public AudioClip MagnetSound;
+    public AudioClip GameOverSound;
+    public AudioClip EnemyDeadSound;
+    public AudioClip purchaseUpgrade;
+    public AudioClip[] BGMs;
 }

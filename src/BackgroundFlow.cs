@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class BackgroundFlow : MonoBehaviour
 {
-    public UnityEngine.GameObject[] backgrounds;
-    public UnityEngine.Sprite[] backgroundSprites;
+    public GameObject[] backgrounds;
+    public Sprite[] backgroundSprites;
 
     private Transform tr;
     /// <summary>
@@ -12,25 +12,25 @@ public class BackgroundFlow : MonoBehaviour
     /// </summary>
     private  static Vector3 updateVec = new Vector3(0f, 0.01f, 0f);
 
-    private UnityEngine.SpriteRenderer[] spriteRenderes;
+    private SpriteRenderer[] spriteRenderers;
 
     void Start()
     {
         tr = transform;
         int count = backgrounds.Length;
-        spriteRenderes = new SpriteRenderer[count];
+        spriteRenderers = new SpriteRenderer[count];
         for (int i = 0; i < count; i++)
-            spriteRenderes[i] = backgrounds[i].GetComponent<SpriteRenderer>();
+            spriteRenderers[i] = backgrounds[i].GetComponent<SpriteRenderer>();
         RandomBackgroundSprite();
     }
 
     void OnDestroy()
     {
-        if (spriteRenderes != null)
+        if (spriteRenderers != null)
         {
-            for (int i = 0; i < spriteRenderes.Length; i++)
-                spriteRenderes[i] = null;
-            spriteRenderes = null;
+            for (int i = 0; i < spriteRenderers.Length; i++)
+                spriteRenderers[i] = null;
+            spriteRenderers = null;
         }
     }
 
@@ -40,7 +40,7 @@ public class BackgroundFlow : MonoBehaviour
         // least one entry.
         int index = Random.Range(0, backgroundSprites.Length);
         for (int i = 0, l = backgrounds.Length; i < l; ++i)
-            spriteRenderes[i].sprite = backgroundSprites[index];
+            spriteRenderers[i].sprite = backgroundSprites[index];
     }
 
     void Update()

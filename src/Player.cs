@@ -2,11 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 
-using GameObject = UnityEngine.GameObject;
-using Vector3 = UnityEngine.Vector3;
-using Mathf = UnityEngine.Mathf;
-using Time = UnityEngine.Time;
-
 public class Player : MonoBehaviour {
 	// For camera boundaries
 	Vector2 cameraBoundaries;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using PlayerPrefs = UnityEngine.PlayerPrefs;
-
 /// <summary>
 /// Loads the saved statistics into GameMaster and shows them each time the profile panel is
 /// enabled.
