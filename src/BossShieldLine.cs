@@ -25,14 +25,14 @@ public class BossShieldLine : MonoBehaviour {
 		int max = hatchlingPositions.Length;
 
 		for( i = 0; i < max; i ++){
-			GameObject t = Instantiate(bossHatchling);
-			t.transform.position = spawnPosition.transform.position;
+			GameObject hatchling = Instantiate(bossHatchling);
+			hatchling.transform.position = spawnPosition.transform.position;
 			// Each move takes 0.18s but the next spawn follows 0.08s later, so up to three
 			// hatchlings are in flight at once.
-			iTween.MoveTo(t, iTween.Hash("position", hatchlingPositions[i].transform.position, "time", 0.18f, "easeType", iTween.EaseType.linear));
+			iTween.MoveTo(hatchling, iTween.Hash("position", hatchlingPositions[i].transform.position, "time", 0.18f, "easeType", iTween.EaseType.linear));
 			// Parenting to the slot makes each hatchling follow the line when it moves to the
 			// origin afterwards.
-			t.transform.parent = hatchlingPositions[i];
+			hatchling.transform.parent = hatchlingPositions[i];
 
 			yield return new WaitForSeconds(0.08f);
 		}

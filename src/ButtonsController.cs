@@ -632,7 +632,7 @@ public class ButtonsController : MonoBehaviour {
 	/// clicked is the toggle just clicked and twin its twin on the other screen; both end up with
 	/// the same state and the value is saved as "True" or "False".
 	/// </summary>
-	private void MusicToggleCore(ref bool isOn, tk2dUIToggleButton twin, tk2dUIToggleButton clicked, string key, bool isMusic) {
+	private void AudioToggleCore(ref bool isOn, tk2dUIToggleButton twin, tk2dUIToggleButton clicked, string key, bool isMusic) {
 		isOn = clicked.IsOn;
 		twin.IsOn = clicked.IsOn;
 		PlayerPrefs.SetString(key,isOn.ToString());
@@ -645,19 +645,19 @@ public class ButtonsController : MonoBehaviour {
 	}
 
 	public void MusicToggleClick() {
-		MusicToggleCore(ref GameMaster.Instance.isMusicOn, musicToggleOnPause, musicToggle, "MusicToggle", true);
+		AudioToggleCore(ref GameMaster.Instance.isMusicOn, musicToggleOnPause, musicToggle, "MusicToggle", true);
 	}
 
 	public void MusicToggleClickOnPause() {
-		MusicToggleCore(ref GameMaster.Instance.isMusicOn, musicToggle, musicToggleOnPause, "MusicToggle", true);
+		AudioToggleCore(ref GameMaster.Instance.isMusicOn, musicToggle, musicToggleOnPause, "MusicToggle", true);
     }
 
     public void SoundToggleClick() {
-		MusicToggleCore(ref GameMaster.Instance.isSoundOn, soundToggleOnPause, soundToggle, "SoundToggle", false);
+		AudioToggleCore(ref GameMaster.Instance.isSoundOn, soundToggleOnPause, soundToggle, "SoundToggle", false);
     }
 
 	public void SoundToggleClickOnPause() {
-		MusicToggleCore(ref GameMaster.Instance.isSoundOn, soundToggle, soundToggleOnPause, "SoundToggle", false);
+		AudioToggleCore(ref GameMaster.Instance.isSoundOn, soundToggle, soundToggleOnPause, "SoundToggle", false);
 	}
 
 

@@ -208,15 +208,15 @@ public class GameController : MonoBehaviour {
             }
     		GameObject newBoss  = Instantiate(boss[bossIndex]) ;
     		//hp increase per level
-            float bhp = 0;
+            float hp = 0;
             // Boss HP compounds per level as hp = hp * 1.25 + base; with base 1500, level 1 gives
             // 1500, level 2 gives 3375 and level 3 gives 5718.75.
             for(int i = 0; i < GameMaster.Instance.level; i++)
             {
-                bhp *= 1.25f;
-                bhp = bhp + GameMaster.gameConfig.BossStats.HP;
+                hp *= 1.25f;
+                hp = hp + GameMaster.gameConfig.BossStats.HP;
             }
-    		newBoss.GetComponent<Boss>().HP = bhp;
+    		newBoss.GetComponent<Boss>().HP = hp;
     		
     		// y = 6 is the boss spawn point above the player's start at y = -2.5.
     		newBoss.transform.position = new Vector3(0,6,0);

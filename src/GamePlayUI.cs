@@ -76,10 +76,10 @@ public class GamePlayUI : MonoBehaviour {
 		}
 	}
 
-	public void ShowBossWarning(string lv, string name)
+	public void ShowBossWarning(string level, string name)
 	{
 		bossWarning.SetActive(true);
-		bossLv.text = "lvl " + lv;
+		bossLv.text = "lvl " + level;
 		bossName.text = name;
 		bossName.scale = new Vector3(3.795f, 3.795f, 3.3f);
 	}
